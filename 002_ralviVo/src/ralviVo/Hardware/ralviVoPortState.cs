@@ -1,0 +1,15 @@
+namespace ralviVo.Hardware
+{
+	/// <summary>
+	/// Values follow declaration order, from Open as 0 to Closed as 5.
+	/// </summary>
+	public enum ralviVoPortState
+	{
+		Open,
+		Busy,
+		Connected,
+		NoResponse,
+		UnknownDevice,
+		Closed
+	}
+}
