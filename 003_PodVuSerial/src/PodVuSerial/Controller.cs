@@ -160,7 +160,7 @@ namespace PodVuSerial
                 }
 
                 string comandAtStart ="";//For debugging
-                if (newCommand.mMode == SerialCommands.Mode.Get)
+                if (newCommand.mMode == Mode.GetInfo)
                 {
                     comandAtStart = newCommand.GetCommand();
                 }
