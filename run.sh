@@ -1,17 +1,25 @@
 #!/usr/bin/env bash
 # One entry point for the README's commands:
 #   ./run.sh test     install what is missing, build everything, run the tests
-#   ./run.sh app      start the program (completed by a later issue)
+#   ./run.sh app [function …]   start the four-channel stand-in (its channel functions, default
+#                     pH&ISE Cond RTD Bio), then the program; the stand-in stops when the program ends
 #   ./run.sh example  start the graph library's example (completed by a later issue)
 set -euo pipefail
 cd "$(dirname "$0")"
 ROOT=$(pwd)
 RUNNER="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+# The program and the stand-in share one Mono registry (each test run has its own, so a running
+# program never finds the tests' stand-in); Mono's SerialPort opens the stand-in's pty only with
+# the shim preloaded.
+export MONO_REGISTRY_PATH="${MONO_REGISTRY_PATH:-/tmp/us2b-registry}"
+SHIM="$ROOT/stubs/ptyshim/bin/ptyshim.so"
 
 install() {
     local missing=()
     command -v mono >/dev/null || missing+=(mono-complete)
     command -v xvfb-run >/dev/null || missing+=(xvfb xauth)
+    command -v socat >/dev/null || missing+=(socat)
+    command -v gcc >/dev/null || missing+=(gcc libc6-dev)
     if [ ${#missing[@]} -gt 0 ]; then
         local sudo=""; [ "$(id -u)" -ne 0 ] && sudo=sudo
         $sudo apt-get update -q
@@ -21,17 +29,34 @@ install() {
 
 build() {
     dotnet build US2B.sln -nologo -v q
+    mkdir -p stubs/ptyshim/bin
+    gcc -shared -fPIC -O2 -o "$SHIM" stubs/ptyshim/ptyshim.c -ldl
 }
 
 case "${1:-test}" in
     test)
         install
         build
-        xvfb-run -a mono "$RUNNER" tests/bin/Debug/net48/US2B.Tests.dll
+        MONO_REGISTRY_PATH=$(mktemp -d /tmp/us2b-registry-test.XXXXXX)
+        trap 'rm -rf "$MONO_REGISTRY_PATH"' EXIT
+        xvfb-run -a env LD_PRELOAD="$SHIM" mono "$RUNNER" tests/bin/Debug/net48/US2B.Tests.dll
         ;;
     app)
-        echo "The program does not start yet: its start and main window are still missing." >&2
-        exit 1
+        install
+        build
+        # The stand-in runs while its input is open, which this script holds until the program
+        # ends (or this script dies); it prints its port once it is registered.
+        coproc INSTRUMENT { exec mono stubs/instrument/bin/Debug/net48/Instrument.exe "${@:2}"; }
+        instrument_pid=$INSTRUMENT_PID
+        read -r ready <&"${INSTRUMENT[0]}" || { echo "The stand-in did not start." >&2; exit 1; }
+        echo "$ready"
+        program=(env LD_PRELOAD="$SHIM" mono 002_ralviVo/bin/Debug/net48/US2BApplication.exe)
+        [ -n "${DISPLAY:-}" ] || program=(xvfb-run -a "${program[@]}")
+        status=0
+        "${program[@]}" || status=$?
+        [ -z "${INSTRUMENT[1]:-}" ] || exec {INSTRUMENT[1]}>&-
+        wait "$instrument_pid" || true
+        exit $status
         ;;
     example)
         echo "The graph library's example is not written yet." >&2

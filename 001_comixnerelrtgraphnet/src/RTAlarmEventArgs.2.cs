@@ -17,7 +17,7 @@ namespace com.ixnerel.rtgraphnet
      */
 
 
-    public class RTAlarmEventArgs : EventArgs {
+    public partial class RTAlarmEventArgs : EventArgs {
 		/// <summary>
 		/// The alarm mode, state and value are held privately and have no accessors in this class.
 		/// </summary>

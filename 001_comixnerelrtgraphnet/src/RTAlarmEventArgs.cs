@@ -5,7 +5,7 @@ namespace com.ixnerel.rtgraphnet
 	/// <summary>
 	/// Creates a new RTAlarmEventArgs object for use with alarm and alarm strategy event methods.
 	/// </summary>
-	public class RTAlarmEventArgs : System.EventArgs
+	public partial class RTAlarmEventArgs : System.EventArgs
 	{
 		/// <summary>
 		/// The RTAlarm associated with this event.

@@ -9,6 +9,9 @@ namespace com.ixnerel.rtgraphnet
 {
 	public class RTAutoBarIndicator : RTAutoIndicator
 	{
+		/// <summary>Orientation, the graph formats BuildChart lays out (a higher format takes the last
+		/// layout), the object type, and the flags InitBargraph passes to RTBarIndicator.</summary>
+		public const int VERTICAL = RTPlot.VBAR, DEFAULT = 0, FORMAT1 = 1, FORMAT2 = 2, RT_MAX_GRAPH_FORMAT = 3, RT_AUTO_BARINDICATOR = 5461, HIDEVALUE = 0, NOPANELMETER = 0;
 		private System.ComponentModel.IContainer components = null;
 
 		internal Axis xAxis = new LinearAxis(null,0);

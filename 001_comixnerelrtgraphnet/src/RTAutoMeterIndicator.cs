@@ -5,6 +5,9 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 
 using com.ixnerel.chart2dnet;
+// Casts below name the meter axis and indicator classes MeterAxis and MeterIndicator.
+using MeterAxis = com.ixnerel.rtgraphnet.RTMeterAxis;
+using MeterIndicator = com.ixnerel.rtgraphnet.RTMeterIndicator;
 
 
 namespace com.ixnerel.rtgraphnet

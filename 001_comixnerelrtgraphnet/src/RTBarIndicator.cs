@@ -9,6 +9,8 @@ namespace com.ixnerel.rtgraphnet
 	/// </summary>
 	public class RTBarIndicator :  RTSingleValueIndicator
 	{
+		/// <summary>Indicator sub types, the same codes RTMultiBarIndicator uses.</summary>
+		public const int CONTINUOUS = 1, SEGMENTED = 2, SEGMENTED_ROUND = 3, SYMBOL = 4;
 		/// <summary>
 		/// Offset specified in data units (Orthogonal Coordinate units)
 		/// </summary>

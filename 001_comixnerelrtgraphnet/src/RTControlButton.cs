@@ -9,6 +9,9 @@ namespace com.ixnerel.rtgraphnet {
 	/// Button with separate appearance for its checked and unchecked states.
 	/// </summary>
 	public class RTControlButton : Button {
+    /// <summary>The button subtype RTFormControlGrid treats as a radio button: mouse presses leave it alone
+    /// and the grid checks it and unchecks the others in code.</summary>
+    public const int RT_RADIO_BUTTON = 2;
 
     /// <summary>
     /// Checked state is tracked here, apart from any Button state. A Transparent checked colour or

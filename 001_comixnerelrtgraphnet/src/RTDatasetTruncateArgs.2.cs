@@ -17,7 +17,7 @@ namespace com.ixnerel.rtgraphnet
      * 
      */
 
-	public class RTDatasetTruncateArgs : EventArgs {
+	public partial class RTDatasetTruncateArgs : EventArgs {
 		int mode;
 		int npoints;
 		/// <summary>

@@ -7,7 +7,7 @@ namespace com.ixnerel.rtgraphnet
     /// Event data for when a process variable's history is truncated; it carries the remaining
     /// dataset and the points that were removed.
     /// </summary>
-    public class RTDatasetTruncateArgs: EventArgs
+    public partial class RTDatasetTruncateArgs: EventArgs
     {
     
         internal RTProcessVar processVar;
@@ -22,8 +22,7 @@ namespace com.ixnerel.rtgraphnet
         {
             int errorval = ChartConstants.NOERROR;
 
-            // A missing field sets nerror, but the method returns errorval, which is never
-            // changed, so it always returns NOERROR.
+            // A missing field sets nerror, which is returned.
             if (nerror == ChartConstants.NOERROR)
             {
                 if(processVarDataset==null)
@@ -34,7 +33,7 @@ namespace com.ixnerel.rtgraphnet
                     nerror=2020;
             }
 
-            return (errorval);
+            return (nerror);
         }
 
         /// <summary>
@@ -48,10 +47,6 @@ namespace com.ixnerel.rtgraphnet
                 processVarDataset=source.processVarDataset;
                 discardedData=source.discardedData;
             }
-        }
-
-        public RTDatasetTruncateArgs()
-        {
         }
 
         public RTDatasetTruncateArgs(RTProcessVar pv, TimeSimpleDataset currentdataset,TimeSimpleDataset discardeddata)

@@ -7,6 +7,11 @@ namespace com.ixnerel.rtgraphnet
 {
 	public class RTFormControl : GraphObj
 	{
+		/// <summary>The control types GetControlType returns.</summary>
+		public const int RT_FORM_CONTROL_NONE = (int)RTFormControlTypes.RT_FORM_CONTROLS_NULL, RT_FORM_CONTROL_TRACKBAR = (int)RTFormControlTypes.RT_FORM_CONTROLS_TRACK_BAR,
+			RT_FORM_CONTROL_HSCROLLBAR = (int)RTFormControlTypes.RT_FORM_CONTROLS_H_SCROLL_BAR, RT_FORM_CONTROL_VSCROLLBAR = (int)RTFormControlTypes.RT_FORM_CONTROLS_V_SCROLL_BAR,
+			RT_FORM_CONTROL_BUTTON = (int)RTFormControlTypes.RT_FORM_CONTROLS_BUTTON, RT_FORM_CONTROL_RADIOBUTTON = (int)RTFormControlTypes.RT_FORM_CONTROLS_RADIO_BUTTON,
+			RT_FORM_CONTROL_RTTRACKBAR = (int)RTFormControlTypes.RT_FORM_CONTROLS_RT_TRACK_BAR;
 		internal Dimension controlSize = new Dimension(25, 25); // Size of the control
 		internal Boolean controlBackground = true;      // If true draw the control's background
 		internal RT3DFrame frame3D = new RT3DFrame();   // Graphics object for control's 3d frame

@@ -14,6 +14,8 @@ namespace com.ixnerel.rtgraphnet
 	/// </summary>
 	public class RTFormControlGrid : RTMultiValueIndicator
 	{
+        /// <summary>Bar orientations the grid gives its cells, from the control's orientation.</summary>
+        public const int VERTICAL_BAR = VBAR, HORIZ_BAR = HBAR;
         private string[] rowHeaders;
         private string[] columnHeaders;
 

@@ -64,6 +64,19 @@ namespace com.ixnerel.rtgraphnet
         private const int PM_BAR_END_NEGATIVE = 6;
         private const int PM_BAR_BASE_NEGATIVE = 18;
         private const int PM_BAR_BASE_POSITIVE = 19;
+        /// <summary>
+        /// Positions of the control (panelMeterPosition), the coordinate systems the placement works
+        /// in (pixels for the control, physical for the bar), the scale axes for ScaleInverted and
+        /// the control size modes.
+        /// </summary>
+        public const int PM_EDGE_NONE = ChartObj.PM_EDGE_NONE, PM_BAR_CENTER = 30, PM_BAR_TOP = 31, PM_BAR_BOTTOM = 32, PM_BAR_LEFT = 33,
+            PM_BAR_RIGHT = 34, PM_BAR_MIDDLE = 35, PM_INSIDE_TOP = 36, PM_INSIDE_TOP_START = 37, PM_INSIDE_TOP_END = 38, PM_INSIDE_BOTTOM = 39,
+            PM_INSIDE_BOTTOM_START = 40, PM_INSIDE_BOTTOM_END = 41, PM_INSIDE_RIGHT_TOP = 42, PM_INSIDE_RIGHT_BOTTOM = 43, PM_INSIDE_LEFT_TOP = 44,
+            PM_INSIDE_LEFT_BOTTOM = 45, PM_SCALE_TOP = 46, PM_SCALE_BOTTOM = 47, PM_SCALE_LEFT = 48, PM_SCALE_RIGHT = 49, PM_INSIDE_TOPLEFT = 50,
+            PM_INSIDE_BOTTOMLEFT = 51, PM_INSIDE_LEFTBOTTOM = 52, PM_INSIDE_RIGHTBOTTOM = 53, PM_SPACED_END = 54, PM_SPACED_BASELEFT = 55,
+            PM_SPACED_BASERIGHT = 56, PM_SPACED_LEFT = 57, PM_SPACED_RIGHT = 58;
+        public const int PHYSICAL_COORD = 1, GRAPH_COORD = 0, POSITION_GRAPH = 0, HORIZONTAL = 0, VERTICAL = 1;
+        public const int PM_PANELMETER_SIZE_RECOMMENDED = 1, PM_PANELMETER_SIZE_TRANSFORM = 2;
 
         public RTFormControlPanelMeter()
         {
@@ -199,7 +212,7 @@ namespace com.ixnerel.rtgraphnet
             // is capped at 100 or at that share, whichever is smaller. Max(1, ...) prevents
             // division by zero when there are no channels. Example: a 300-unit plot with 4
             // channels gives min(100, 75) = 75.
-            if (BarOrient == RTPlotObj.VBAR)
+            if (BarOrient == RTPlot.VBAR)
                 maxwidth = ((WorkingCoordinates)ChartObjScale).GetGraphRect().GetWidth()/Math.Max(1,numChannels);
 	        returnvalue = Math.Min(returnvalue, maxwidth);
 			return (returnvalue);
@@ -217,7 +230,7 @@ namespace com.ixnerel.rtgraphnet
 	        Dimension controlsizepix;
 	        controlsizepix = controlsize;
 
-            int barorient = RTPlotObj.VBAR;
+            int barorient = RTPlot.VBAR;
             double basevalue = 0;
             if (rtPlotObj != null)
             { 
@@ -392,7 +405,7 @@ namespace com.ixnerel.rtgraphnet
                             ((WorldCoordinates)ChartObjScale).GetWorldY1()) / 2 - ysize/2;
                     break;
                 default:
-                    if (barorient == RTPlotObj.VBAR)
+                    if (barorient == RTPlot.VBAR)
                     {
                         switch (panelMeterPosition)
                         {

@@ -17,7 +17,7 @@ namespace com.ixnerel.rtgraphnet
      */
 
 
-    public class RTGroupDatasetTruncateArgs : EventArgs {
+    public partial class RTGroupDatasetTruncateArgs : EventArgs {
 		int mode;
 		int npoints;
 		/// <summary>

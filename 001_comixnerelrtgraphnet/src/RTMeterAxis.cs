@@ -251,8 +251,8 @@ namespace com.ixnerel.rtgraphnet
             // bounding box is stretched to match the plotting area's proportions.
             pt1.SetLocation(-frame.ArcRadius, -frame.ArcRadius / aspectratio);
             pt2.SetLocation(frame.ArcRadius, frame.ArcRadius / aspectratio);
-            ChartObjScale.ConvertCoord(pt1, ChartSupport.COORD_USER, pt1, ChartSupport.COORD_DEVICE);
-            ChartObjScale.ConvertCoord(pt2, ChartSupport.COORD_USER, pt2, ChartSupport.COORD_DEVICE);
+            ChartObjScale.ConvertCoord(pt1, ChartSupport.COORD_DEVICE, pt1, ChartSupport.COORD_USER);
+            ChartObjScale.ConvertCoord(pt2, ChartSupport.COORD_DEVICE, pt2, ChartSupport.COORD_USER);
             width = pt2.GetX() - pt1.GetX();
             // Height is pt1 minus pt2 because pt1 holds the lower user y. The height is positive
             // only when device y grows downward.
@@ -303,8 +303,8 @@ namespace com.ixnerel.rtgraphnet
      
             pt1.SetLocation(x,y);
             pt2.SetLocation(xx, yy);
-            ChartObjScale.ConvertCoord(pt1, ChartSupport.COORD_USER, pt1, ChartSupport.COORD_DEVICE);
-            ChartObjScale.ConvertCoord(pt2, ChartSupport.COORD_USER, pt2, ChartSupport.COORD_DEVICE);
+            ChartObjScale.ConvertCoord(pt1, ChartSupport.COORD_DEVICE, pt1, ChartSupport.COORD_USER);
+            ChartObjScale.ConvertCoord(pt2, ChartSupport.COORD_DEVICE, pt2, ChartSupport.COORD_USER);
 
             pt1.SetLocation(pt1.GetX(), pt1.GetY());
             pt2.SetLocation(pt2.GetX(), pt2.GetY());
@@ -334,7 +334,7 @@ namespace com.ixnerel.rtgraphnet
             ticklengthminor = GetAxisMinorTickLength() * ResizeMultiplier;
 
             radius = frame.ArcRadius;
-            double r1 = ((PolarCoordinates)ChartObjScale).ConvertRadius(ChartSupport.COORD_USER, radius, ChartSupport.COORD_DEVICE);
+            double r1 = ((PolarCoordinates)ChartObjScale).ConvertRadius(ChartSupport.COORD_DEVICE, radius, ChartSupport.COORD_USER);
             // The tick end radius is computed in device units and then converted back to user
             // units, so a tick has the same pixel length wherever it sits on the arc.
             if (AxisTickDir == ChartSupport.INSIDE)
@@ -356,8 +356,8 @@ namespace com.ixnerel.rtgraphnet
                 }
             }
 
-            radiusminor = ((PolarCoordinates)ChartObjScale).ConvertRadius(ChartSupport.COORD_DEVICE, radiusminor, ChartSupport.COORD_USER);
-            radiusmajor = ((PolarCoordinates)ChartObjScale).ConvertRadius(ChartSupport.COORD_DEVICE, radiusmajor, ChartSupport.COORD_USER);
+            radiusminor = ((PolarCoordinates)ChartObjScale).ConvertRadius(ChartSupport.COORD_USER, radiusminor, ChartSupport.COORD_DEVICE);
+            radiusmajor = ((PolarCoordinates)ChartObjScale).ConvertRadius(ChartSupport.COORD_USER, radiusmajor, ChartSupport.COORD_DEVICE);
             double valuerange = frame.endArcScale - frame.StartArcScale;
             // Degrees per tick step. For a 0..100 scale, a 270 degree extent and a spacing of 10,
             // each step moves 27 degrees.
@@ -419,9 +419,9 @@ namespace com.ixnerel.rtgraphnet
                     ca.SetColor(ralarm.AlarmSymbolColor);
                     ca.SetFillFlag(true);
                     ca.SetFillColor(ralarm.AlarmSymbolColor);
-                    if (ralarm.AlarmType == RTAlarm.HIGHALARM)
+                    if (ralarm.AlarmType == RTAlarm.LOWALARM)
                     {
-                        // A high alarm band starts where the previous iteration's band ended, or
+                        // A low alarm band starts where the previous iteration's band ended, or
                         // at the scale start for the first entry, and runs up to this alarm's
                         // limit.
                         if (i == 0)
@@ -432,9 +432,9 @@ namespace com.ixnerel.rtgraphnet
                         endangle = frame.ValueToDegrees(rtvalue);
                     }
 
-                    // A low alarm band runs from its own limit up to the next alarm's limit, or to
+                    // A high alarm band runs from its own limit up to the next alarm's limit, or to
                     // the scale end for the last entry.
-                    if (ralarm.AlarmType == RTAlarm.LOWALARM)
+                    if (ralarm.AlarmType == RTAlarm.HIGHALARM)
                     {
                         startangle = frame.ValueToDegrees(rtvalue);
                         if (i == (alarmvector.Count - 1))

@@ -15,6 +15,18 @@ namespace com.ixnerel.rtgraphnet
 /// </summary>
 public abstract class RTPanelMeter : RTSingleValueIndicator
 	{
+	/// <summary>Placements the auto indicators use, chosen by where CalcTextPosition puts them with
+	/// y up: the scale-relative ones outside the plot, BOTTOMOFGRAPH above it, ABOVEREFERENCETYPE
+	/// under its reference and BELOWREFERENCETYPE over it.</summary>
+	public const int PANEL_METER_ABOVE = PanelMeterPositionType.MINSCALEOUTSIDETYPE, PANEL_METER_ABOVE_LEFT = PanelMeterPositionType.MAXSCALEOUTSIDETYPE,
+		PANEL_METER_ON_REF = PanelMeterPositionType.ABOVEREFERENCETYPE, PANEL_METER_ON_REF_ABOVE = PanelMeterPositionType.BELOWREFERENCETYPE,
+		PANEL_METER_ON_REF_RIGHT = PanelMeterPositionType.RIGHTOFREFERENCETYPE, PANEL_METER_DOWN = PanelMeterPositionType.INSIDEBARBASETYPE,
+		PANEL_METER_RIGHT2 = PanelMeterPositionType.OUTSIDEBARENDTYPE, PANEL_METER_TOP = PanelMeterPositionType.BOTTOMOFGRAPH,
+		METER_CENTER = PanelMeterPositionType.CENTERPANELMETERTYPE, METER_ABOVE = PanelMeterPositionType.BELOWREFERENCETYPE,
+		METER_BELOW = PanelMeterPositionType.ABOVEREFERENCETYPE, METER_ABSOLUTE = PanelMeterPositionType.LOCATIONARCPOINTTYPE;
+	/// <summary>Alarm colour modes (AlarmIndicatorColorMode) and string types of a string panel meter.</summary>
+	public const int NO_COLOR_CHANGE = 0, COLOR_BY_BORDER = 0, COLOR_BY_ALARM = AlarmIndicatorColorModeConstants.CONTRASTING,
+		COLOR_CYCLING = AlarmIndicatorColorModeConstants.CONTRASTING, TAG_STRING = RTGlobals.STRINGPANELMETER_TAGNAME, UNITS_STRING = RTGlobals.STRINGPANELMETER_UNITS;
 	internal int panelMeterPosition = PanelMeterPositionType.OUTSIDEBARENDTYPE;
 	internal RTPlot rtPlotObj = null;
 	internal RTPanelMeter panelMeterPositionReference=null;

@@ -13,6 +13,11 @@ namespace com.ixnerel.rtgraphnet
     ///
     public abstract class RTPlot : ChartPlot
     {
+        /// <summary>Bar orientations (the value runs along x for HBAR), the bar indicator sub type
+        /// and the segment rounding the auto bar indicator sets.</summary>
+        public const int HBAR = ChartConstants.XORIENT, VBAR = OrientationConstants.VERTICAL, INDICATOR_BAR = RTBarIndicator.CONTINUOUS, ROUND_VALUE = ChartConstants.NEAREST;
+        public int GetBarOrient() { return BarOrient; }
+        public double GetFillBaseValue() { return FillBaseValue; }
         /// <summary>
         /// Distance between bars in units of bar widths. Space between bars =(barSpacing-1)*barwidth.
         /// </summary>

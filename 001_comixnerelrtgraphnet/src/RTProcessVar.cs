@@ -15,6 +15,8 @@ namespace com.ixnerel.rtgraphnet
     /// </summary>
     public class RTProcessVar : com.ixnerel.chart2dnet.ChartObj
         {
+        /// <summary>Alarm types, as RTAlarm.SETPOINT, LOW and HIGH.</summary>
+        public const int SETPOINT_ALARM = RTAlarm.SETPOINT, LOW_ALARM = RTAlarm.LOW, HIGH_ALARM = RTAlarm.HIGH;
 
         /// <summary>
         /// Event that is fired when an alarm state is true.

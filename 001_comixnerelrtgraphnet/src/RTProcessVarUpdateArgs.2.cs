@@ -19,7 +19,7 @@ namespace com.ixnerel.rtgraphnet
 
 
 
-    public class RTProcessVarUpdateArgs:EventArgs
+    public partial class RTProcessVarUpdateArgs:EventArgs
     {
         /// <summary>
         /// Update mode, alarm state and value are held privately and have no accessors in this

@@ -7,7 +7,7 @@ namespace com.ixnerel.rtgraphnet
     /// Event data for a new value on a process variable: the variable, its dataset, and the time
     /// stamp and value of the update.
     /// </summary>
-    public class RTProcessVarUpdateArgs : EventArgs
+    public partial class RTProcessVarUpdateArgs : EventArgs
     {
         internal RTProcessVar processVar;
         internal TimeSimpleDataset processVarDataset;
@@ -22,8 +22,7 @@ namespace com.ixnerel.rtgraphnet
         {
             int errorval = ChartConstants.NOERROR;
 
-            // Only the dataset and the variable are checked; as written, the method still always
-            // returns NOERROR.
+            // Only the dataset and the variable are checked.
             if (nerror == ChartConstants.NOERROR)
             {
                 if (processVarDataset == null)
@@ -32,7 +31,7 @@ namespace com.ixnerel.rtgraphnet
                     nerror = 2020;
             }
 
-            return (errorval);
+            return (nerror);
         }
 
         /// <summary>
@@ -48,10 +47,6 @@ namespace com.ixnerel.rtgraphnet
                 timeStamp=source.timeStamp;
                 currentValue=source.currentValue;
             }
-        }
-
-        public RTProcessVarUpdateArgs()
-        {
         }
 
         public RTProcessVarUpdateArgs(RTProcessVar pv, TimeSimpleDataset currentdataset, double timestamp, double currentvalue)

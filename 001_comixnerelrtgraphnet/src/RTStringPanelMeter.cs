@@ -11,6 +11,8 @@ namespace com.ixnerel.rtgraphnet
     [Serializable]
     public class RTStringPanelMeter : RTPanelMeter
 	{
+		/// <summary>String types: the tag name or the units of the process variable.</summary>
+		public const int TAG = RTGlobals.STRINGPANELMETER_TAGNAME, UNITS = RTGlobals.STRINGPANELMETER_UNITS;
 		// Process Variable String/Text Attributes
 		private int stringType = RTGlobals.STRINGPANELMETER_TAGNAME;
 		private StringLabel stringTemplate = new StringLabel();

@@ -11,6 +11,9 @@ namespace com.ixnerel.rtgraphnet
     [Serializable]
     public class RTVerticalScrollFrame : RTMultiValueIndicator
 	{
+		/// <summary>Time stamp mode (0: the frame's time range) and the scroll modes of RTGlobals.</summary>
+		public const int CURRENTTIMESTAMP = 0, NOAUTOSCALE = RTGlobals.NOAUTOSCALE, AUTOSCALEMINIMUM = RTGlobals.AUTOSCALEMINIMUM,
+			AUTOSCALEMAXIMUM = RTGlobals.AUTOSCALEMAXIMUM, AUTOSCALESIGNAL = RTGlobals.AUTOSCALESIGNAL;
 		/// <summary>
 		/// Sets the object type, the Y-axis time-stamp mode, the draw order and a fresh coordinate
 		/// system. The constructors that take a scale overwrite that coordinate system afterwards.

@@ -549,7 +549,7 @@ namespace com.ixnerel.rtgraphnet
 	}
 
 	#region -------------------------RTGroupDatasetTruncateArgs--------------------------
-	public class RTGroupDatasetTruncateArgs : EventArgs
+	public partial class RTGroupDatasetTruncateArgs : EventArgs
 	{
 		internal RTMultiProcessVar processVar;
 		internal TimeGroupDataset processVarGroupDataset;
@@ -578,7 +578,7 @@ namespace com.ixnerel.rtgraphnet
 					nerror = 2020;
 				}
 			}
-			return nerrorloc;
+			return nerror;
 		}
 		/// <summary>
 		/// The references are copied, so both argument objects then share the same datasets and
@@ -594,11 +594,6 @@ namespace com.ixnerel.rtgraphnet
 			}
 		}
 		#region -------------------------Constructors-------------------------------
-		public RTGroupDatasetTruncateArgs()
-			: base()
-		{
-		}
-	
 		public RTGroupDatasetTruncateArgs(RTMultiProcessVar pv,
 			TimeGroupDataset currentdataset, TimeGroupDataset discardeddata)
 		{

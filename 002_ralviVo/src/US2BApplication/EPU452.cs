@@ -131,7 +131,7 @@ namespace US2BApplication
 
         public string GetGain()
         {
-            float range = ((Interface)Epu452Manager.SerialInterface).RangeAtChannel((PodVu_Utility.ActionE.GET),Channel, 0);
+            float range = ((Interface)Epu452Manager.SerialInterface).RangeAtChannel((PodVu_Utility.ActionE.Get),Channel, 0);
             return "epu353 Gain " + ((range == 200) ? "10" : "1") + "\r";
         }
 
@@ -566,12 +566,12 @@ namespace US2BApplication
                         vellaNoErrorMessages.Assert(false);
                         return;
                     }
-                    ((Interface)Epu452Manager.SerialInterface).RangeAtChannel(ActionE.SET, Channel, value);
+                    ((Interface)Epu452Manager.SerialInterface).RangeAtChannel(ActionE.Set, Channel, value);
                 }
             }
             else if (txtSend == "get range")
             {
-                float value = ((Interface)Epu452Manager.SerialInterface).RangeAtChannel(ActionE.GET, Channel, 0);
+                float value = ((Interface)Epu452Manager.SerialInterface).RangeAtChannel(ActionE.Get, Channel, 0);
                 if (CheckString(DeviceName, DeviceNames.EPU358))
                 {
                     Epu452Manager.GetChannel(Channel).ProcessData(
@@ -618,7 +618,7 @@ namespace US2BApplication
                     float value = 0.0f;
                     if(float.TryParse(splitted[2], out value))
                     {
-                        ((Interface)Epu452Manager.SerialInterface).RangeAtChannel(ActionE.SET, Channel, value);
+                        ((Interface)Epu452Manager.SerialInterface).RangeAtChannel(ActionE.Set, Channel, value);
                         return;
                     }
                     
@@ -631,7 +631,7 @@ namespace US2BApplication
             }
             else if (txtSend == "get dp")
             {
-                var decimalPlaces = ((Interface)Epu452Manager.SerialInterface).DecimalPlaces(ActionE.GET, Channel, "");
+                var decimalPlaces = ((Interface)Epu452Manager.SerialInterface).DecimalPlaces(ActionE.Get, Channel, "");
                 var splitted      = ChannelStrip(decimalPlaces, RemoveExtraStrings.None).Split(charSeparators, StringSplitOptions.RemoveEmptyEntries);
                 var rData = splitted[splitted.Length - 1];
                 var returnSStr = "get dp\r\nepu358 dp " + rData + "\r\nepu358";
@@ -646,7 +646,7 @@ namespace US2BApplication
                 var splitted = txtSend.Split(charSeparators, StringSplitOptions.RemoveEmptyEntries);
                 if (splitted.Length == 3)
                 {
-                    ((Interface)Epu452Manager.SerialInterface).DecimalPlaces(ActionE.SET, Channel, splitted[2]);
+                    ((Interface)Epu452Manager.SerialInterface).DecimalPlaces(ActionE.Set, Channel, splitted[2]);
                 }
             }
             else if (txtSend.Contains("set mod"))
@@ -654,7 +654,7 @@ namespace US2BApplication
                 var splitted = txtSend.Split(charSeparators, StringSplitOptions.RemoveEmptyEntries);
                 if (splitted.Length == 3)
                 {
-                    var rData = ((Interface)Epu452Manager.SerialInterface).DecimalPlaces(ActionE.GET, Channel, splitted[2]);
+                    var rData = ((Interface)Epu452Manager.SerialInterface).DecimalPlaces(ActionE.Get, Channel, splitted[2]);
                     Epu452Manager.GetChannel(Channel).ProcessData("EPU358 DP " + rData + "\r");
                 }
             }
@@ -663,7 +663,7 @@ namespace US2BApplication
                 var splitted = txtSend.Split(charSeparators, StringSplitOptions.RemoveEmptyEntries);
                 if (splitted.Length == 2)
                 {
-                    float value = ((Interface)Epu452Manager.SerialInterface).OffSet(ActionE.GET, Channel, 0);
+                    float value = ((Interface)Epu452Manager.SerialInterface).OffSet(ActionE.Get, Channel, 0);
                     Epu452Manager.GetChannel(Channel).ProcessData(
                         DeviceName + " Offset " + value.ToString() + " nA\r");
                 }
@@ -686,7 +686,7 @@ namespace US2BApplication
                 var splitted = txtSend.Split(charSeparators, StringSplitOptions.RemoveEmptyEntries);
                 if (splitted.Length == 2)
                 {
-                    float value = ((Interface)Epu452Manager.SerialInterface).Vex(ActionE.GET, Channel, 0.0f);
+                    float value = ((Interface)Epu452Manager.SerialInterface).Vex(ActionE.Get, Channel, 0.0f);
                     value /= 1000;
                     Epu452Manager.GetChannel(Channel).ProcessData(
                         DeviceName + " Vex " + value.ToString() + " V\r");
@@ -706,7 +706,7 @@ namespace US2BApplication
                     value *= 1000;
                     if (isFloat)
                     {
-                        ((Interface)Epu452Manager.SerialInterface).Vex(ActionE.SET, Channel, value);
+                        ((Interface)Epu452Manager.SerialInterface).Vex(ActionE.Set, Channel, value);
                     }
                 }
             }
@@ -715,7 +715,7 @@ namespace US2BApplication
                 var splitted = txtSend.Split(charSeparators, StringSplitOptions.RemoveEmptyEntries);
                 if (splitted.Length == 2)
                 {
-                    string value = ((Interface)Epu452Manager.SerialInterface).Units(ActionE.GET, Channel, "");
+                    string value = ((Interface)Epu452Manager.SerialInterface).Units(ActionE.Get, Channel, "");
                     Epu452Manager.GetChannel(Channel).ProcessData(
                         "get units\r\n" + DeviceName + " Units " + value + "\r\n");
                 }
@@ -725,7 +725,7 @@ namespace US2BApplication
                 var splitted = txtSend.Split(charSeparators, StringSplitOptions.RemoveEmptyEntries);
                 if (splitted.Length == 2 || splitted.Length == 3)
                 {
-                    var value = ((Interface)Epu452Manager.SerialInterface).Units(ActionE.SET, Channel, (splitted.Length == 3) ? splitted[2] : "");
+                    var value = ((Interface)Epu452Manager.SerialInterface).Units(ActionE.Set, Channel, (splitted.Length == 3) ? splitted[2] : "");
                     Epu452Manager.GetChannel(Channel).ProcessData(DeviceName + " Units " + value + "\r");
                 }
             }
@@ -764,13 +764,13 @@ namespace US2BApplication
 
         private void SendMessageForConductivity(string txtSend, string DeviceName)
         {
-            var action      = ActionE.GET;
+            var action      = ActionE.Get;
             var isShow      = txtSend.Contains("show");
             var isCalc      = txtSend.Contains("calc");
             string value    = "";
             if (!isShow)
             {
-                action      = ActionE.SET;
+                action      = ActionE.Set;
                 var splitted = txtSend.Split(charSeparators, StringSplitOptions.RemoveEmptyEntries);
                 if(splitted.Length == 3)
                 {

@@ -208,12 +208,12 @@ namespace PodVuSerial
         }
         public void AddDataReceived(System.IO.Ports.SerialDataReceivedEventHandler handle)
         {
-            this.mEcorderSerial.DataReceived += handle;
+            MonoDataReceived.Add(this.mEcorderSerial, handle);
         }
 
         public void RemoveDataReceived(System.IO.Ports.SerialDataReceivedEventHandler handle)
         {
-            this.mEcorderSerial.DataReceived -= handle;
+            MonoDataReceived.Remove(this.mEcorderSerial, handle);
         }
     }
 

@@ -203,9 +203,9 @@ namespace ralviVo.Devices
                                                 if (devparams == null) continue;
                                                 string port = devparams.GetValue("PortName", null) as string;
                                                 if (port == null) continue;
-                                                // Only names starting with COM are kept, in any
-                                                // case.
-                                                if (!port.ToUpper().StartsWith("COM")) continue;
+                                                // Only names starting with COM, in any case, or
+                                                // that SerialPort lists on this host are kept.
+                                                if (!port.ToUpper().StartsWith("COM") && !SerialPort.GetPortNames().Contains(port)) continue;
                                                 RegistryKey serviceroot = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\services\" + service + @"\Enum");
                                                 if (serviceroot == null) continue;
                                                 // A missing Count reads as 0, so no instances are

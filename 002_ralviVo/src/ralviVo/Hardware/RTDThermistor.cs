@@ -36,7 +36,7 @@ namespace ralviVo.Hardware
             // DeviceMode.
             if (!Is452Device())
                 Name = "RTD/Thermistor isoPod";
-            else if (DeviceMode == DeviceModeE.RTD)
+            else if (DeviceMode == DeviceModeE.RTDMode)
                 Name = "RTD isoPod";
             else
                 Name = "Thermistor isoPod";

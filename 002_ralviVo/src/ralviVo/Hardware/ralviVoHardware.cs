@@ -179,7 +179,7 @@ namespace ralviVo.Hardware
                 // the correct VID/PID and PortName
 
                 // perform normal scan for serial ports ...
-                string[] listOfPorts = ralviVo.Devices.Serial.AllPorts();
+                string[] listOfPorts = ralviVo.Devices.Serial.AllPorts() ?? new string[0];
                 // filter the port list to include only those that are associated with a Pod/pH family device
                 List<SerialSharedNS.SharedStruct> devicePortsAll =
                      PodVuSerial.COMPortTools.ComPortNames(VIDEPU452, PIDEPU452);
@@ -374,7 +374,7 @@ namespace ralviVo.Hardware
                         // armed elsewhere, and timer_Tick only ever disarms it.
                         port.Timer = new System.Threading.Timer(timer_Tick, port, -1, -1);
 
-                        port.ComPort.DataReceived += new SerialDataReceivedEventHandler(port_DataReceived);
+                        PodVuSerial.MonoDataReceived.Add(port.ComPort, new SerialDataReceivedEventHandler(port_DataReceived));
                         port.ComPort.ErrorReceived += new SerialErrorReceivedEventHandler(port_ErrorReceived);
                     }
                     port.SendString("version", -1);
@@ -476,7 +476,7 @@ namespace ralviVo.Hardware
             {
                 mPorts[k].State = ralviVoPortState.Open;
                 mPorts[k].Timer = new System.Threading.Timer(timer_Tick, mPorts[k], -1, -1);
-                port.DataReceived += new SerialDataReceivedEventHandler(port_DataReceived);
+                PodVuSerial.MonoDataReceived.Add(port, new SerialDataReceivedEventHandler(port_DataReceived));
                 port.ErrorReceived += new SerialErrorReceivedEventHandler(port_ErrorReceived);
                 mPorts[k].SendString("version", -1);
                 // Each port opened here adds one to mPortsToScan. The count drops again on a

@@ -1,7 +1,8 @@
 namespace ralviVo.Hardware
 {
 	/// <summary>
-	/// Values follow declaration order, from Open as 0 to Closed as 5.
+	/// Values follow declaration order, from Open as 0 to Closed as 5, then NotChecked
+	/// (not yet asked for its version) as 6.
 	/// </summary>
 	public enum ralviVoPortState
 	{
@@ -10,6 +11,7 @@ namespace ralviVo.Hardware
 		Connected,
 		NoResponse,
 		UnknownDevice,
-		Closed
+		Closed,
+		NotChecked
 	}
 }

@@ -19,4 +19,5 @@ namespace DGVPrinterHelper
     /// Handler for owner-drawn grid cells while printing.
     /// </summary>
     public delegate void CellOwnerDrawEventHandler(object sender, DGVCellDrawingEventArgs e);
+    public class DGVCellDrawingEventArgs : System.EventArgs { }
 }

@@ -1,4 +1,4 @@
-using DVMDrawer;
+using static US2BApplication.Forms.LargerDisplay.DVMDrawer;
 
 using System;
 using System.Collections.Generic;
