@@ -1,9 +1,10 @@
 #!/usr/bin/env bash
 # One entry point for the README's commands:
 #   ./run.sh test     install what is missing, build everything, run the tests
-#   ./run.sh app [function …]   start the four-channel stand-in (its channel functions, default
-#                     pH&ISE Cond RTD Bio), then the program; the stand-in stops when the program ends
-#   ./run.sh example  start the graph library's example (completed by a later issue)
+#   ./run.sh app [function …] [model[=version] …]   start the instrument stand-in (the four-channel
+#                     unit's channel functions, default pH&ISE Cond RTD Bio, and any single-channel
+#                     models), then the program; the stand-in stops when the program ends
+#   ./run.sh example  start the graph library's example
 set -euo pipefail
 cd "$(dirname "$0")"
 ROOT=$(pwd)
@@ -59,8 +60,11 @@ case "${1:-test}" in
         exit $status
         ;;
     example)
-        echo "The graph library's example is not written yet." >&2
-        exit 1
+        install
+        dotnet build 001_comixnerelrtgraphnet/example/RTGraphExample.csproj -nologo -v q
+        program=(mono 001_comixnerelrtgraphnet/example/bin/Debug/net48/RTGraphExample.exe)
+        [ -n "${DISPLAY:-}" ] || program=(xvfb-run -a -s "-screen 0 1700x1050x24" "${program[@]}")
+        exec "${program[@]}"
         ;;
     *)
         echo "usage: $0 [test|app|example]" >&2

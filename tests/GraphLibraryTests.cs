@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using com.ixnerel.chart2dnet;
@@ -46,6 +47,101 @@ namespace US2B.Tests
 
             Assert.Equal(new[] { RTAlarm.HIGH + " in", RTAlarm.HIGH + " out", RTAlarm.LOW + " in", RTAlarm.LOW + " out" }, transitions);
             Assert.Equal(new[] { RTAlarm.HIGH, RTAlarm.HIGH, RTAlarm.LOW, RTAlarm.LOW }, states);
+        }
+
+        [Fact]
+        public void ProcessVarKeepsItsHistoryTruncatedToTheNewestPointsAndRaisesAnUpdatePerValue()
+        {
+            var pv = new RTProcessVar("T1", new ChartAttribute(Color.Green, 1, DashStyle.Solid, Color.Green));
+            pv.DatasetEnableUpdate = true;
+            pv.AutoTruncateDataset = true;
+            pv.AutoTruncateMaxCount = 4;
+            pv.AutoTruncateMinCount = 2;
+            var updates = new List<double>();
+            int truncations = 0;
+            pv.RTProcessVarUpdateEventHandler += (s, e) => updates.Add(e.CurrentValue);
+            pv.RTDatasetTruncateEventHandler += (s, e) => truncations++;
+
+            for (int i = 1; i <= 5; i++)
+                pv.SetCurrentValue(i * 1000.0, i * 10.0);
+
+            Assert.Equal(new[] { 10.0, 20, 30, 40, 50 }, updates);
+            Assert.Equal(1, truncations);
+            Assert.Equal(3, pv.ProcessVarDataset.NumberDatapoints);
+            Assert.Equal(new[] { 50.0, 40, 30 }, Enumerable.Range(0, 3).Select(pv.GetHistoryValue));
+            Assert.Equal(5000, pv.TimeStamp);
+            Assert.Equal(40, pv.PrevCurrentValue);
+        }
+
+        [Fact]
+        public void PIDControlOutputAddsTheLaggedIntegralAndIsClampedToItsLimitsWithoutWindingUp()
+        {
+            // Proportional 1, integral 0.5 per sample, limits 0..30.
+            var pid = new RTPIDControl(50, 0, 1, 0.5, 0, 0, 30, 1000, 1, 0);
+
+            Assert.Equal(10, pid.RTCalcPID(40, 50));
+            Assert.Equal(15, pid.RTCalcPID(40, 50));
+            Assert.Equal(20, pid.RTCalcPID(40, 50));
+            Assert.Equal(30, pid.RTCalcPID(0, 50));   // 50 + 0.5 * 30 = 65, clamped high
+            Assert.Equal(0, pid.RTCalcPID(100, 50));  // -50 + 0.5 * 70 = -15, clamped low
+        }
+
+        [Fact]
+        public void ComboProcessVarSplitsSecondsIntoHoursOfTwelveMinutesAndSeconds()
+        {
+            var time = new RTComboProcessVar("TIME", new ChartAttribute(Color.Black, 1, DashStyle.Solid));
+            foreach (string tag in new[] { "H", "M", "S" })
+                time.AddProcessVar(new RTProcessVar(tag, new ChartAttribute(Color.Black, 1, DashStyle.Solid)));
+
+            time.SetCurrentValue(0, 15 * 3600 + 25 * 60 + 7);
+
+            Assert.Equal(15 * 3600 + 25 * 60 + 7, time.CurrentValue);
+            Assert.Equal(new[] { 3.0, 25, 7 }, Enumerable.Range(0, 3).Select(i => System.Math.Floor(time[i].CurrentValue)));
+        }
+
+        [Fact]
+        public void MeterCoordinatesPutAValueAtItsAngleInEitherDirection()
+        {
+            var clockwise = new RTMeterCoordinates(225, 270, 0, 100, false, 0, 0, 1);
+            Assert.Equal(225, clockwise.ValueToDegrees(0));
+            Assert.Equal(90, clockwise.ValueToDegrees(50));
+            Assert.Equal(-45, clockwise.ValueToDegrees(100));
+
+            var counterclockwise = new RTMeterCoordinates(180, 180, 0, 10, true, 0, 0, 1);
+            Assert.Equal(270, counterclockwise.ValueToDegrees(5));
+        }
+
+        [Fact]
+        public void AutoIndicatorsProcessVariablesTakeTheValuesTheirUpdateCallsAreGiven()
+        {
+            using (var meter = new RTAutoMeterIndicator())
+            {
+                meter.UpdateMeter(85, false);
+                Assert.Equal(85, meter.ProcessVariable.CurrentValue);
+                Assert.True(meter.HighAlarm.AlarmState);
+            }
+            using (var dial = new RTAutoDialIndicator())
+            {
+                // The default dial splits 0..99 over two needles: units and tens.
+                dial.UpdateDial(57, false);
+                Assert.Equal(7, dial.GetProcessVariable(0).CurrentValue, 9);
+                Assert.Equal(5.7, dial.GetProcessVariable(1).CurrentValue, 9);
+            }
+        }
+
+        [Fact]
+        public void FormControlPanelMeterWritesItsTrackBarsValueIntoItsProcessVariable()
+        {
+            var setpoint = new RTProcessVar("SP", new ChartAttribute(Color.Black, 1, DashStyle.Solid));
+            using (var trackbar = new RTControlTrackBar(0, 100))
+            {
+                new RTFormControlPanelMeter(new CartesianCoordinates(0, 0, 1, 1), setpoint, trackbar,
+                    new ChartAttribute(Color.Black, 1, DashStyle.Solid, Color.LightGray));
+
+                trackbar.Value = 30;
+
+                Assert.Equal(30, setpoint.CurrentValue);
+            }
         }
     }
 }

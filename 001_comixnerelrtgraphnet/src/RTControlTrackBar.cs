@@ -127,9 +127,9 @@ namespace com.ixnerel.rtgraphnet
         protected override void OnPaint(PaintEventArgs e)
         {
          
-            // The stored double is pushed into the integer Value on each paint, so the thumb
-            // reflects RTValue.
-            Value = (int)(rtValue * scaleFactor);
+            // The RTValue setter moves the thumb itself, so each paint keeps the thumb's position
+            // in the stored double (pushing the double back would undo the user's move).
+            rtValue = Value / scaleFactor;
             base.OnPaint(e);
         }
 

@@ -138,6 +138,7 @@ public abstract class RTPanelMeter : RTSingleValueIndicator
 	/// </summary>
 	internal void InitDefaultTextColors()
 		{
+		if (PanelMeterTemplate == null) return;	// a form control meter has no text template
 		Color ctemp = ChartObjAttributes.FillColor;
 		double ftemp = (ctemp.R + ctemp.G + ctemp.B) / 765.0;
 
@@ -673,7 +674,7 @@ public abstract class RTPanelMeter : RTSingleValueIndicator
 	public void InitRTPanelMeter(RTProcessVar datasource, ChartAttribute attrib)
 		{
 		// The attributes must be set before InitDefaultTextColors, which reads their fill colour.
-		// It also writes to the template, which must already exist at this point.
+		// It also writes to the template, if the meter has one, which must already exist here.
 		SetRTDataSource(datasource);
 		ChartObjAttributes = attrib;
 		InitDefaultTextColors();

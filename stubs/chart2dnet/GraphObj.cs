@@ -51,8 +51,10 @@ namespace com.ixnerel.chart2dnet
         public const int DAY_OF_YEAR = 6;
         public const int DAY_OF_WEEK = 7;
         public const int MINUTE = 12;
-        // Panel meters.
-        public const int PM_EDGE_NONE = 0;
+        // Panel meters. A form control meter with no edge position keeps the location it is given:
+        // the value RTFormControlGrid assigns its template (100), as RTPanelMeter's
+        // LOCATIONARCPOINTTYPE (100) keeps its location.
+        public const int PM_EDGE_NONE = 100;
         public const int CHARTOBJ_RTPANELMETER_CONTROL = 5340;
 
         int chartObjType;

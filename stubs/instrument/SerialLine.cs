@@ -101,7 +101,11 @@ namespace Instrument
 
         public void Write(string text)
         {
-            byte[] bytes = Encoding.ASCII.GetBytes(text);
+            Write(Encoding.ASCII.GetBytes(text));
+        }
+
+        public void Write(byte[] bytes)
+        {
             lock (mSocat)
             {
                 mSocat.StandardInput.BaseStream.Write(bytes, 0, bytes.Length);

@@ -9,7 +9,8 @@ namespace US2BApplication
     /// <summary>
     /// A sensor's calibration points. Start, Set and Remove send the device's own commands
     /// ("cal start N value [signal]", "cal set N value [signal]", "cal remove N"), then "cal show"
-    /// reads the points back; the list follows the device's IsCalibrationChanged.
+    /// reads the points back; the list follows the device's IsCalibrationChanged. A biosensor's
+    /// calibrated units are set here too ("set units u").
     /// </summary>
     public class CalibrationForm : Form
     {
@@ -20,6 +21,7 @@ namespace US2BApplication
         private NumericUpDown mPointNumber;
         private TextBox mValue;
         private TextBox mSignal;
+        private TextBox mUnits;
 
         public CalibrationForm(Biosensor device)
             : this(device, 0, "Value", "nA")
@@ -68,6 +70,18 @@ namespace US2BApplication
             commands.Controls.Add(NewButton("Start", delegate { SendPoint("start"); }));
             commands.Controls.Add(NewButton("Set", delegate { SendPoint("set"); }));
             commands.Controls.Add(NewButton("Remove", delegate { SendCommand("remove " + mPointNumber.Value); }));
+            if (device is Biosensor)
+            {
+                mUnits = new TextBox();
+                mUnits.Width = 60;
+                commands.Controls.Add(NewLabel("Units"));
+                commands.Controls.Add(mUnits);
+                commands.Controls.Add(NewButton("Set units", delegate
+                {
+                    mDevice.Port.SendString("set units " + mUnits.Text.Trim());
+                    mDevice.Port.SendString(CommandPrefix() + "show");
+                }));
+            }
 
             Controls.Add(mPoints);
             Controls.Add(mFit);

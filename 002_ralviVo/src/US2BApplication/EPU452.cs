@@ -316,6 +316,11 @@ namespace US2BApplication
             Channel = channel;
         }
 
+        /// <summary>
+        /// The unit this channel belongs to.
+        /// </summary>
+        public EPU452Manager Manager { get { return Epu452Manager; } }
+
         enum RemoveExtraStrings { None, DO2 };
 
         private   char[] charSeparators = new char[] { ' ' };
@@ -647,6 +652,7 @@ namespace US2BApplication
                 if (splitted.Length == 3)
                 {
                     ((Interface)Epu452Manager.SerialInterface).DecimalPlaces(ActionE.Set, Channel, splitted[2]);
+                    SendString("get dp");    // the places the unit now uses, as a pod replies them
                 }
             }
             else if (txtSend.Contains("set mod"))

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
+using PodVu_Utility;
 using ralviVo.Hardware;
 using US2BApplication.Forms.LargerDisplay;
 
@@ -29,8 +30,11 @@ namespace US2BApplication
         private Timer mSampleTimer;
         private DateTime mSampleStart;
         private bool mSampling;
+        private bool mGettingSample;
         // the device's controls are added once the device is enabled
         private List<ralviVoDevice> mCommandsAdded = new List<ralviVoDevice>();
+        // the four-channel units found, whose loss ends sampling
+        private List<SerialInterface> mUnits = new List<SerialInterface>();
 
         public PodVuMainForm(bool analysisMode)
         {
@@ -161,6 +165,12 @@ namespace US2BApplication
             device.DataReceived += device_DataReceived;
             device.IsEnabledChanged += device_IsEnabledChanged;
             device.DeviceRemoved += device_DeviceRemoved;
+            EPU452_ralviVoPort unitPort = device.Port as EPU452_ralviVoPort;
+            if (unitPort != null && !mUnits.Contains(unitPort.Manager.SerialInterface))
+            {
+                unitPort.Manager.SerialInterface.TuneOnErrorMessage(this);
+                mUnits.Add(unitPort.Manager.SerialInterface);
+            }
             OnUIThread(delegate
             {
                 foreach (ralviVoChannel chan in device.InputChannels)
@@ -180,7 +190,8 @@ namespace US2BApplication
         }
 
         /// <summary>
-        /// One panel per channel, headed by the channel's name, holding the device's controls.
+        /// One panel per channel, headed by the channel's name and its range (when it has a choice
+        /// of gains), holding the device's controls.
         /// </summary>
         private void AddCommands(ralviVoDevice device)
         {
@@ -202,6 +213,18 @@ namespace US2BApplication
                 title.Text = device.Name + ": " + chan.Name;
                 panel.Controls.Add(title);
                 panel.SetFlowBreak(title, true);
+                if (chan.NumberOfGains > 0)
+                {
+                    ComboBox range = new ComboBox();
+                    range.DropDownStyle = ComboBoxStyle.DropDownList;
+                    foreach (double gain in chan.AvailableGains)
+                        range.Items.Add(gain.ToString(CultureInfo.CurrentCulture) + " " + chan.GainUnit);
+                    range.SelectedIndex = Array.IndexOf(chan.AvailableGains, chan.Gain);
+                    range.Width = panel.MinimumSize.Width - 10;
+                    range.SelectionChangeCommitted += delegate { device.SetGain(chan, chan.AvailableGains[range.SelectedIndex]); };
+                    panel.Controls.Add(range);
+                    panel.SetFlowBreak(range, true);
+                }
                 mCommandsArea.Controls.Add(panel);
                 device.AddCommands(chan, panel);
             }
@@ -304,7 +327,19 @@ namespace US2BApplication
                 StopSampling();
                 return;
             }
+            // the disconnect alert, shown while a sample is read, lets the timer tick again
+            if (mGettingSample)
+            {
+                return;
+            }
+            mGettingSample = true;
             mHardware.GetOneSample();
+            mGettingSample = false;
+            if (mUnits.Exists(unit => unit.HasErrorHappend()))
+            {
+                StopSampling();
+                mStatus.Text = "Detector has been disconnected";
+            }
         }
 
         private void PodVuMainForm_FormClosing(object sender, FormClosingEventArgs e)

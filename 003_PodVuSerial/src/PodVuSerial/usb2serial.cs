@@ -149,10 +149,18 @@ namespace PodVuSerial
                 // The short pause lets bytes already in flight arrive. They are read rather than
                 // discarded so they can be logged.
                 Thread.Sleep(10);
-                while (mEcorderSerial.BytesToRead > 0)
+                try
                 {
-                    String info = mEcorderSerial.ReadExisting();
-                    UdpSender.SendMessage("EAT2--- " + info + " ---End Eat2\n");
+                    while (mEcorderSerial.BytesToRead > 0)
+                    {
+                        String info = mEcorderSerial.ReadExisting();
+                        UdpSender.SendMessage("EAT2--- " + info + " ---End Eat2\n");
+                    }
+                }
+                catch (System.IO.IOException)
+                {
+                    // Lost the port, as when a command cannot be written
+                    Disconnect();
                 }
             }
         }
@@ -476,6 +484,12 @@ namespace PodVuSerial
                 }
                 catch (System.InvalidOperationException)
                 {
+                }
+                catch (System.IO.IOException)
+                {
+                    // The port has gone (unit unplugged or switched off): no more lines will come.
+                    Disconnect();
+                    break;
                 }
                 if (allparts.Count < count)
                 {

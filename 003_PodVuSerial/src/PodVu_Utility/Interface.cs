@@ -323,9 +323,14 @@ namespace PodVu_Utility
             return devlist;
         }
 
+        /// <summary>
+        /// Runs before and after every command, so a port lost meanwhile raises the disconnect
+        /// alert once TuneOnErrorMessage has turned it on.
+        /// </summary>
         void CheckThreads()
         {
             controller.CheckState();
+            CheckstatusOK();
         }
 
         public override SampleArray GetSamples()

@@ -259,7 +259,7 @@ namespace ralviVo.Hardware
                 // 12 is the length of a six-character ID plus " units"; unlike the other replies,
                 // the text runs to the carriage return because a unit name may contain spaces.
                 int index = rData.IndexOf(fDeviceID + " units") + 12;
-                string str = data.Substring(index, rData.IndexOf('\r', index + 1) - index);
+                string str = data.Substring(index, rData.IndexOf('\r', index + 1) - index).Trim();
 
                 if (fCalibration != null && !str.Equals("<None>"))    // HACK: fix this for calibration not already calibrated
                     fCalibration.Unit = str;

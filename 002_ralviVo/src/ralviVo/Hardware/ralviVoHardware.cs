@@ -899,7 +899,8 @@ namespace ralviVo.Hardware
             }
         }
 
-        // process string on main thread
+        // process string, one at a time: each port's replies arrive on a thread of its own
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         private void processString(string data, ralviVoPort port)
         {
             // Matching is done on lower-case text. Any reply containing "version" is taken as an
