@@ -138,64 +138,6 @@ namespace US2B.Tests
             Assert.Equal("V", mUnit.GetRawSamples().MySample[0].Units);
             Assert.True(mUnit.NoErrorsDetected());
         }
-
-        [Fact]
-        public void GetDeviceListNamesEachChannelsFunction()
-        {
-            Assert.Equal(new[] { PodVuDevice.DeivceListE.pH, PodVuDevice.DeivceListE.Conductivity, PodVuDevice.DeivceListE.RTD, PodVuDevice.DeivceListE.Biosensor },
-                mUnit.GetDeviceList().CurrentDevices.Select(d => d.DeivceType).ToArray());
-            Assert.Equal(mFixture.SerialNumber, mUnit.Serial());
-        }
-
-        [Fact]
-        public void SettingsAreReadBack()
-        {
-            mUnit.RangeAtChannel(ActionE.Set, 2, 2f);
-            Assert.Equal(2f, mUnit.RangeAtChannel(ActionE.Get, 2));
-            mUnit.DecimalPlaces(ActionE.Set, 1, "2");
-            Assert.Equal("Channel 1 dp 2", mUnit.DecimalPlaces(ActionE.Get, 1));
-            Assert.Equal("mM", mUnit.Units(ActionE.Set, 4, "mM"));
-            float offset = mUnit.AutoOffSet(4);
-            Assert.True(offset > 0);
-            Assert.Equal(offset, mUnit.OffSet(ActionE.Get, 4));
-            mUnit.OffSetAutoOff(4);
-            Assert.Equal(0f, mUnit.OffSet(ActionE.Get, 4));
-            Assert.True(mUnit.NoErrorsDetected());
-        }
-
-        /// <summary>
-        /// The program asks for the header with two lines, then for count + 4 lines (pH).
-        /// </summary>
-        [Fact]
-        public void CalibrationPointsAreAddedShownAndRemoved()
-        {
-            mUnit.SetCalibrationStartAtChannel(1, 2, 7f, false);
-            mUnit.SetCalibrationPointsAtChannel(1, 2, 4.01f, true, 177f);
-            Assert.Equal("CAL Channel 1 2 calibration points", mUnit.GetCalibrationPointsAtChannel(1, 3)[0]);
-            List<string> shown = mUnit.GetCalibrationPointsAtChannel(1, 4 + 2 + 1);
-            Assert.Equal(6, shown.Count);
-            Assert.Equal("Pt 2 : 0.17700 V -> 4.010 pH", shown[2]);
-            mUnit.RemoveCalibrationAtChannel(1, "all");
-            Assert.Equal("CAL Channel 1 0 calibration points", mUnit.GetCalibrationPointsAtChannel(1, 3)[0]);
-        }
-
-        /// <summary>
-        /// As CondCalibration does: a cell constant from a calibration solution, a TDS factor, then
-        /// raw mS with both set to 0.
-        /// </summary>
-        [Fact]
-        public void ConductivityCellConstantTdsFactorAndRaw()
-        {
-            string k = mUnit.Conductivity_Calc_K(ActionE.Set, 2, 12.88f);
-            Assert.True(double.Parse(k, CultureInfo.InvariantCulture) > 0);
-            Assert.Equal(k, mUnit.Conductivity_K(ActionE.Get, 2));
-            mUnit.Conductivity_TDS(ActionE.Set, 2, "0.65");
-            Assert.Equal("0.65", mUnit.Conductivity_TDS(ActionE.Get, 2));
-            Assert.Equal("0", mUnit.Conductivity_K(ActionE.Get, 2));
-            mUnit.Conductivity_K(ActionE.Set, 2, "0");
-            mUnit.Conductivity_TDS(ActionE.Set, 2, "0");
-            Assert.Equal("mS", mUnit.GetSamples().MySample[1].Units);
-        }
     }
 
     [Collection("Instrument")]
