@@ -269,18 +269,7 @@ namespace Instrument
         static double[] Fit(Channel channel, double slope, double intercept)
         {
             bool pH = Kind(channel) == "pH";
-            List<double[]> xy = channel.Points.Values.Select(p => pH ? new[] { p[1], p[0] } : p).ToList();
-            if (xy.Count == 1)
-                return pH ? new[] { slope, xy[0][1] - slope * xy[0][0] } : new[] { xy[0][1] / xy[0][0], 0.0 };
-            if (xy.Count > 1)
-            {
-                double meanX = xy.Average(p => p[0]), meanY = xy.Average(p => p[1]);
-                double sxx = xy.Sum(p => (p[0] - meanX) * (p[0] - meanX));
-                if (sxx > 0)
-                    slope = xy.Sum(p => (p[0] - meanX) * (p[1] - meanY)) / sxx;
-                intercept = meanY - slope * meanX;
-            }
-            return new[] { slope, intercept };
+            return Pod.Fit(channel.Points.Values.Select(p => pH ? new[] { p[1], p[0] } : p), slope, intercept, !pH);
         }
 
         string Calibration(Channel channel, int number, string[] words)

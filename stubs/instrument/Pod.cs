@@ -222,7 +222,7 @@ namespace Instrument
         /// point keeps the slope (or, throughZero, puts the line through zero); none gives the
         /// defaults.
         /// </summary>
-        protected static double[] Fit(IEnumerable<double[]> points, double slope, double intercept, bool throughZero)
+        internal static double[] Fit(IEnumerable<double[]> points, double slope, double intercept, bool throughZero)
         {
             List<double[]> xy = points.ToList();
             if (xy.Count == 1)
@@ -236,6 +236,34 @@ namespace Instrument
                 intercept = meanY - slope * meanX;
             }
             return new[] { slope, intercept };
+        }
+    }
+
+    /// <summary>
+    /// A pod with one value: "r" gives "&lt;id&gt; Reading &lt;v&gt; &lt;unit&gt;", the text stream
+    /// "&lt;v&gt; &lt;unit&gt;" and the binary stream float32 blocks.
+    /// </summary>
+    abstract class SingleValuePod : Pod
+    {
+        protected SingleValuePod(string model, int version, SerialLine line) : base(model, version, line) { }
+
+        protected abstract double Value { get; }
+        protected abstract string Unit { get; }
+        protected virtual string ValueText { get { return Text(Value); } }
+
+        protected override string Reading()
+        {
+            return Id + " Reading " + ValueText + " " + Unit + "\r\n";
+        }
+
+        protected override string StreamLine()
+        {
+            return ValueText + " " + Unit;
+        }
+
+        protected override byte[] StreamBlock()
+        {
+            return BitConverter.GetBytes((float)Value);
         }
     }
 }

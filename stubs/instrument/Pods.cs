@@ -196,7 +196,7 @@ namespace Instrument
     ///   r                                   &lt;id&gt; Reading &lt;v&gt; &lt;unit&gt;
     ///   stream                              "&lt;v&gt; &lt;unit&gt;"; binary: float32
     /// </summary>
-    class ConductivityPod : Pod
+    class ConductivityPod : SingleValuePod
     {
         double mRange = 20;
         double mK;
@@ -208,8 +208,8 @@ namespace Instrument
         protected override string Id { get { return Model == "epu357" ? "epu357" : "Conductivity"; } }
 
         double Raw { get { return mRange * 0.3 * (1 + 0.1 * Wave(35, 1)); } }
-        double Value { get { return Raw * (mK > 0 ? mK : mTds > 0 ? mTds : 1); } }
-        string Unit { get { return mK > 0 ? "mS/cm" : mTds > 0 ? "ppm" : "mS"; } }
+        protected override double Value { get { return Raw * (mK > 0 ? mK : mTds > 0 ? mTds : 1); } }
+        protected override string Unit { get { return mK > 0 ? "mS/cm" : mTds > 0 ? "ppm" : "mS"; } }
 
         protected override string Reply(string[] words)
         {
@@ -236,21 +236,6 @@ namespace Instrument
             }
             return null;
         }
-
-        protected override string Reading()
-        {
-            return Id + " Reading " + Text(Value) + " " + Unit + "\r\n";
-        }
-
-        protected override string StreamLine()
-        {
-            return Text(Value) + " " + Unit;
-        }
-
-        protected override byte[] StreamBlock()
-        {
-            return BitConverter.GetBytes((float)Value);
-        }
     }
 
     /// <summary>
@@ -260,7 +245,7 @@ namespace Instrument
     ///   r                                          &lt;model&gt; Reading &lt;v&gt; °C|mV
     ///   stream                                     "&lt;v&gt; °C|mV"; binary: float32
     /// </summary>
-    class ThermocouplePod : Pod
+    class ThermocouplePod : SingleValuePod
     {
         static readonly string[] Types = { "B", "E", "J", "K", "N", "R", "S", "T", "mV", "IPC" };
         string mType = "K";
@@ -268,8 +253,9 @@ namespace Instrument
 
         public ThermocouplePod(string model, int version, SerialLine line) : base(model, version, line) { }
 
-        double Value { get { return mType == "mV" ? 1 + 0.1 * Wave(40, 2) : 25 + 2 * Wave(40, 2); } }
-        string Unit { get { return mType == "mV" ? "mV" : "°C"; } }
+        protected override double Value { get { return mType == "mV" ? 1 + 0.1 * Wave(40, 2) : 25 + 2 * Wave(40, 2); } }
+        protected override string Unit { get { return mType == "mV" ? "mV" : "°C"; } }
+        protected override string ValueText { get { return Text(Value, "F2"); } }
 
         protected override string Reply(string[] words)
         {
@@ -286,21 +272,6 @@ namespace Instrument
             }
             return null;
         }
-
-        protected override string Reading()
-        {
-            return Id + " Reading " + Text(Value, "F2") + " " + Unit + "\r\n";
-        }
-
-        protected override string StreamLine()
-        {
-            return Text(Value, "F2") + " " + Unit;
-        }
-
-        protected override byte[] StreamBlock()
-        {
-            return BitConverter.GetBytes((float)Value);
-        }
     }
 
     /// <summary>
@@ -311,7 +282,7 @@ namespace Instrument
     ///   r                                 epu358 temperature &lt;v&gt; C
     ///   stream                            "&lt;v&gt; C"; binary: float32
     /// </summary>
-    class RtdPod : Pod
+    class RtdPod : SingleValuePod
     {
         string mMode = "pt1k";
         string mRange = "125";
@@ -319,7 +290,9 @@ namespace Instrument
 
         public RtdPod(string model, int version, SerialLine line) : base(model, version, line) { }
 
-        double Value { get { return 25 + 2 * Wave(45, 3); } }
+        protected override double Value { get { return 25 + 2 * Wave(45, 3); } }
+        protected override string Unit { get { return "C"; } }
+        protected override string ValueText { get { return Text(Value, "F2"); } }
 
         protected override string Reply(string[] words)
         {
@@ -344,17 +317,7 @@ namespace Instrument
 
         protected override string Reading()
         {
-            return Id + " temperature " + Text(Value, "F2") + " C\r\n";
-        }
-
-        protected override string StreamLine()
-        {
-            return Text(Value, "F2") + " C";
-        }
-
-        protected override byte[] StreamBlock()
-        {
-            return BitConverter.GetBytes((float)Value);
+            return Id + " temperature " + ValueText + " " + Unit + "\r\n";
         }
     }
 
@@ -372,7 +335,7 @@ namespace Instrument
     ///   r                                  &lt;model&gt; Reading &lt;v&gt; &lt;unit&gt;
     ///   stream                             "&lt;v&gt; &lt;unit&gt;"; binary: float32
     /// </summary>
-    class BiosensorPod : Pod
+    class BiosensorPod : SingleValuePod
     {
         /// <summary>Auto zero takes this long (the instrument takes up to 20 s).</summary>
         public const int ZeroTime = 2000;
@@ -393,7 +356,7 @@ namespace Instrument
 
         double[] Calibration { get { return Fit(mPoints.Values, 1, 0, true); } }
 
-        double Value
+        protected override double Value
         {
             get
             {
@@ -402,7 +365,7 @@ namespace Instrument
             }
         }
 
-        string Unit { get { return mPoints.Count > 0 ? mUnits : "nA"; } }
+        protected override string Unit { get { return mPoints.Count > 0 ? mUnits : "nA"; } }
 
         string Offset()
         {
@@ -458,21 +421,6 @@ namespace Instrument
             if (words[0] == "cal" && Calibrate(mPoints, words, 1, Signal - mOffset, 1, 10))
                 return "";
             return null;
-        }
-
-        protected override string Reading()
-        {
-            return Id + " Reading " + Text(Value) + " " + Unit + "\r\n";
-        }
-
-        protected override string StreamLine()
-        {
-            return Text(Value) + " " + Unit;
-        }
-
-        protected override byte[] StreamBlock()
-        {
-            return BitConverter.GetBytes((float)Value);
         }
     }
 }

@@ -61,22 +61,22 @@ namespace US2BApplication
             mValue.Width = 60;
             mSignal = new TextBox();
             mSignal.Width = 60;
-            commands.Controls.Add(NewLabel("Point"));
+            commands.Controls.Add(PodVuMainForm.NewLabel("Point"));
             commands.Controls.Add(mPointNumber);
-            commands.Controls.Add(NewLabel(valueName));
+            commands.Controls.Add(PodVuMainForm.NewLabel(valueName));
             commands.Controls.Add(mValue);
-            commands.Controls.Add(NewLabel(signalUnit + " (optional)"));
+            commands.Controls.Add(PodVuMainForm.NewLabel(signalUnit + " (optional)"));
             commands.Controls.Add(mSignal);
-            commands.Controls.Add(NewButton("Start", delegate { SendPoint("start"); }));
-            commands.Controls.Add(NewButton("Set", delegate { SendPoint("set"); }));
-            commands.Controls.Add(NewButton("Remove", delegate { SendCommand("remove " + mPointNumber.Value); }));
+            commands.Controls.Add(PodVuMainForm.NewButton("Start", delegate { SendPoint("start"); }));
+            commands.Controls.Add(PodVuMainForm.NewButton("Set", delegate { SendPoint("set"); }));
+            commands.Controls.Add(PodVuMainForm.NewButton("Remove", delegate { SendCommand("remove " + mPointNumber.Value); }));
             if (device is Biosensor)
             {
                 mUnits = new TextBox();
                 mUnits.Width = 60;
-                commands.Controls.Add(NewLabel("Units"));
+                commands.Controls.Add(PodVuMainForm.NewLabel("Units"));
                 commands.Controls.Add(mUnits);
-                commands.Controls.Add(NewButton("Set units", delegate
+                commands.Controls.Add(PodVuMainForm.NewButton("Set units", delegate
                 {
                     mDevice.Port.SendString("set units " + mUnits.Text.Trim());
                     mDevice.Port.SendString(CommandPrefix() + "show");
@@ -90,24 +90,6 @@ namespace US2BApplication
             SubscribeCalibrationChanged(true);
             FormClosed += delegate { SubscribeCalibrationChanged(false); };
             ShowPoints();
-        }
-
-        private static Label NewLabel(string text)
-        {
-            Label label = new Label();
-            label.AutoSize = true;
-            label.Text = text;
-            label.Padding = new Padding(0, 6, 0, 0);
-            return label;
-        }
-
-        private static Button NewButton(string text, EventHandler click)
-        {
-            Button button = new Button();
-            button.Text = text;
-            button.AutoSize = true;
-            button.Click += click;
-            return button;
         }
 
         /// <summary>

@@ -89,7 +89,7 @@ namespace US2BApplication
             FormClosing += PodVuMainForm_FormClosing;
         }
 
-        private static Button NewButton(string text, EventHandler click)
+        internal static Button NewButton(string text, EventHandler click)
         {
             Button button = new Button();
             button.Text = text;
@@ -98,7 +98,7 @@ namespace US2BApplication
             return button;
         }
 
-        private static Label NewLabel(string text)
+        internal static Label NewLabel(string text)
         {
             Label label = new Label();
             label.AutoSize = true;

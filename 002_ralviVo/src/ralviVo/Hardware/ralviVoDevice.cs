@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.IO.Ports;
-using System.Threading;
 using System.Windows.Forms;
 
 namespace ralviVo.Hardware
@@ -241,10 +240,7 @@ namespace ralviVo.Hardware
         /// </summary>
         public void Stop()
         {
-            if (Port.Timer != null)
-            {
-                Port.Timer.Change(Timeout.Infinite, Timeout.Infinite);
-            }
+            Port.UnlockPort();
         }
 
         /// <summary>
