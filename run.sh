@@ -40,7 +40,9 @@ case "${1:-test}" in
         build
         MONO_REGISTRY_PATH=$(mktemp -d /tmp/us2b-registry-test.XXXXXX)
         trap 'rm -rf "$MONO_REGISTRY_PATH"' EXIT
-        xvfb-run -a env LD_PRELOAD="$SHIM" mono "$RUNNER" tests/bin/Debug/net48/US2B.Tests.dll
+        # No app domain: Mono's unload of one waits without end for a thread or finalizer that
+        # does not stop, and once hung after every test had passed.
+        xvfb-run -a env LD_PRELOAD="$SHIM" mono "$RUNNER" tests/bin/Debug/net48/US2B.Tests.dll -appdomains denied
         ;;
     app)
         install

@@ -30,7 +30,7 @@ namespace US2B.Tests
         public StandInFixture()
         {
             Assert.Contains("ptyshim", Environment.GetEnvironmentVariable("LD_PRELOAD") ?? "");
-            string instrument = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Instrument.exe");
+            string instrument = Path.Combine(Path.GetDirectoryName(typeof(StandInFixture).Assembly.Location), "Instrument.exe");
             Instrument = Process.Start(new ProcessStartInfo("mono", "\"" + instrument + "\"")
             {
                 UseShellExecute = false,

@@ -31,7 +31,7 @@ namespace US2B.Tests
         public PodFixture()
         {
             Assert.Contains("ptyshim", Environment.GetEnvironmentVariable("LD_PRELOAD") ?? "");
-            string instrument = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Instrument.exe");
+            string instrument = Path.Combine(Path.GetDirectoryName(typeof(StandInFixture).Assembly.Location), "Instrument.exe");
             Instrument = Process.Start(new ProcessStartInfo("mono", "\"" + instrument + "\" none " + string.Join(" ", Models))
             {
                 UseShellExecute = false,
@@ -48,7 +48,7 @@ namespace US2B.Tests
                 Main = new PodVuMainForm(false);
                 Main.Shown += delegate { shown.Set(); };
                 Application.Run(Main);
-            });
+            }) { IsBackground = true };
             mWindowThread.SetApartmentState(ApartmentState.STA);
             mWindowThread.Start();
             Assert.True(shown.WaitOne(20000));

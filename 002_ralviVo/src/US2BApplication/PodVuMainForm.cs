@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
@@ -186,7 +186,15 @@ namespace US2BApplication
 
         private void device_IsEnabledChanged(object sender, EventArgs e)
         {
-            OnUIThread(delegate { AddCommands(sender as ralviVoDevice); });
+            // waited for: the device's next reply may update the controls this adds
+            if (!InvokeRequired)
+            {
+                AddCommands(sender as ralviVoDevice);
+            }
+            else if (!IsDisposed)
+            {
+                Invoke((MethodInvoker)delegate { AddCommands(sender as ralviVoDevice); });
+            }
         }
 
         /// <summary>
