@@ -121,9 +121,9 @@ namespace US2BApplication
 
         /// <summary>
         /// Runs action on the window's thread; hardware events come from the serial ports'
-        /// threads.
+        /// threads. With wait, the calling thread goes on only once action has run.
         /// </summary>
-        private void OnUIThread(MethodInvoker action)
+        private void OnUIThread(MethodInvoker action, bool wait = false)
         {
             if (!InvokeRequired)
             {
@@ -131,7 +131,10 @@ namespace US2BApplication
             }
             else if (!IsDisposed)
             {
-                BeginInvoke(action);
+                if (wait)
+                    Invoke(action);
+                else
+                    BeginInvoke(action);
             }
         }
 
@@ -187,14 +190,7 @@ namespace US2BApplication
         private void device_IsEnabledChanged(object sender, EventArgs e)
         {
             // waited for: the device's next reply may update the controls this adds
-            if (!InvokeRequired)
-            {
-                AddCommands(sender as ralviVoDevice);
-            }
-            else if (!IsDisposed)
-            {
-                Invoke((MethodInvoker)delegate { AddCommands(sender as ralviVoDevice); });
-            }
+            OnUIThread(delegate { AddCommands(sender as ralviVoDevice); }, true);
         }
 
         /// <summary>
