@@ -139,5 +139,60 @@ namespace US2B.Tests
             device.Remove();
             Assert.True(dialog.IsDisposed);
         }
+
+        /// <summary>
+        /// A zero typed into the cell constant with the pointer over its box, then Tab: the
+        /// dialog's validation keeps the focus there and shows its balloon, and the program goes
+        /// on; a positive constant is then sent by Apply.
+        /// </summary>
+        [Fact]
+        public void ConductivityDialogRefusesZeroAndGoesOn()
+        {
+            var port = new RecordingPort();
+            using (var dialog = new CondCalibration(new Conductivity(Hardware(new Form()), port)))
+            {
+                dialog.Show();
+                Func<string, Control> control = name => (Control)typeof(CondCalibration).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                ((RadioButton)control("specificConductivityRadioButton")).Checked = true;
+                TextBox k = (TextBox)control("textBox1");
+                Cursor.Position = k.PointToScreen(new Point(k.Width / 2, k.Height / 2));
+                k.Text = "0";
+                dialog.SelectNextControl(k, true, true, true, true);
+                var pumped = System.Diagnostics.Stopwatch.StartNew();
+                while (pumped.ElapsedMilliseconds < 1500)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+                Assert.True(k.Focused);
+                k.Text = "1.5";
+                control("ButtonApply1").Select();
+                ((Button)control("ButtonApply1")).PerformClick();
+                Assert.Equal("set k 1.5", port.Sent.Last());
+            }
+        }
+
+        /// <summary>
+        /// Properties from the dialog's own menu opens the properties window on the control the
+        /// menu was opened on; a second time fills the same window.
+        /// </summary>
+        [Fact]
+        public void ConductivityDialogMenuShowsPropertiesInOneWindow()
+        {
+            using (var dialog = new CondCalibration(new Conductivity(Hardware(new Form()), new RecordingPort())))
+            {
+                dialog.Show();
+                // what a right-click on the dialog sends it
+                object[] rightClick = { Message.Create(dialog.Handle, 0x007B, dialog.Handle, (IntPtr)(-1)) };
+                for (int i = 0; i < 2; i++)
+                {
+                    typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, rightClick);
+                    dialog.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(item => item.Text == "Properties").PerformClick();
+                }
+                Form6 properties = Application.OpenForms.OfType<Form6>().Single();
+                Assert.Same(dialog, properties.Controls.OfType<PropertyGrid>().Single().SelectedObject);
+                properties.Close();
+            }
+        }
     }
 }

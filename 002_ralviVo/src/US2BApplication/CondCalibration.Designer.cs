@@ -138,6 +138,7 @@ namespace US2BApplication
             // toolTip1
             // 
             this.toolTip1.AutomaticDelay = 0;
+            this.toolTip1.AutoPopDelay = 5000;
             this.toolTip1.IsBalloon = true;
             this.toolTip1.ShowAlways = true;
             this.toolTip1.ToolTipIcon = System.Windows.Forms.ToolTipIcon.Error;
@@ -181,6 +182,7 @@ namespace US2BApplication
             // 
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ContextMenuStrip = this.contextMenuStrip1;
             this.Controls.Add(this.unitsCM_label);
             this.Controls.Add(this.ppmlabel);
             this.Controls.Add(this.calibrationLabel);
