@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -28,11 +29,19 @@ namespace US2B.Tests
         public PodVuMainForm Main;
         readonly Thread mWindowThread;
 
-        public PodFixture()
+        public PodFixture() : this("none " + string.Join(" ", Models), Models.Length, 9)
+        {
+        }
+
+        /// <summary>
+        /// The stand-in started with arguments presents lines (a unit or a pod each); the window
+        /// then shows panels of controls, one per channel.
+        /// </summary>
+        protected PodFixture(string arguments, int lines, int panels)
         {
             Assert.Contains("ptyshim", Environment.GetEnvironmentVariable("LD_PRELOAD") ?? "");
             string instrument = Path.Combine(Path.GetDirectoryName(typeof(StandInFixture).Assembly.Location), "Instrument.exe");
-            Instrument = Process.Start(new ProcessStartInfo("mono", "\"" + instrument + "\" none " + string.Join(" ", Models))
+            Instrument = Process.Start(new ProcessStartInfo("mono", "\"" + instrument + "\" " + arguments)
             {
                 UseShellExecute = false,
                 RedirectStandardInput = true,
@@ -40,7 +49,7 @@ namespace US2B.Tests
             });
             foreach (Match pod in Regex.Matches(Instrument.StandardOutput.ReadLine() ?? "", @"(\S+) on (/dev/ttyUSB\d+)"))
                 Ports[pod.Groups[1].Value] = pod.Groups[2].Value;
-            Assert.Equal(Models.Length, Ports.Count);
+            Assert.Equal(lines, Ports.Count);
 
             ManualResetEvent shown = new ManualResetEvent(false);
             mWindowThread = new Thread(() =>
@@ -52,8 +61,7 @@ namespace US2B.Tests
             mWindowThread.SetApartmentState(ApartmentState.STA);
             mWindowThread.Start();
             Assert.True(shown.WaitOne(20000));
-            // one panel of controls per channel: pH, four-channel pH (4), conductivity, thermocouple, biosensor, RTD
-            WaitFor(() => OnWindow(() => Panels().Count()) == 9);
+            WaitFor(() => OnWindow(() => Panels().Count()) == panels);
         }
 
         public T OnWindow<T>(Func<T> action)
@@ -105,6 +113,23 @@ namespace US2B.Tests
         }
 
         /// <summary>
+        /// Ticks or clears chan's pH box, asks its device for one reading and returns the value
+        /// its row then shows, once the row's unit is the one expected.
+        /// </summary>
+        public double ReadWithPhBox(ralviVoChannel chan, bool pH)
+        {
+            ListViewItem row = OnWindow(() => All(Main).OfType<ListView>().Single().Items.Cast<ListViewItem>().Single(r => r.Tag == chan));
+            OnWindow(() =>
+            {
+                Panel(chan).Controls.OfType<CheckBox>().Single(c => c.Text == "pH").Checked = pH;
+                row.SubItems[2].Text = "";
+            });
+            chan.Device.GetOneSample(-1);
+            WaitFor(() => OnWindow(() => row.SubItems[2].Text != "" && row.SubItems[3].Text == (pH ? "pH" : "mV")));
+            return double.Parse(OnWindow(() => row.SubItems[2].Text), CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>
         /// A user's choice in a combo box: the selection, then the event only the user raises.
         /// </summary>
         public void Choose(ComboBox box, int index)
@@ -122,6 +147,61 @@ namespace US2B.Tests
             mWindowThread.Join(10000);
             Instrument.StandardInput.Close();
             Instrument.WaitForExit(10000);
+        }
+    }
+
+    /// <summary>
+    /// The main window with the four-channel unit alone (pH&amp;ISE, Cond, RTD, Bio): the test
+    /// process's Mono registry keeps a key as it first read it, so no pod shares a key with the
+    /// pods' fixture.
+    /// </summary>
+    public class UnitWindowFixture : PodFixture
+    {
+        public UnitWindowFixture() : base("", 1, 4)
+        {
+        }
+    }
+
+    [Collection("Instrument")]
+    public class UnitWindowTests : IClassFixture<UnitWindowFixture>
+    {
+        readonly UnitWindowFixture mFixture;
+
+        public UnitWindowTests(UnitWindowFixture fixture)
+        {
+            mFixture = fixture;
+        }
+
+        [Fact]
+        public void UnitsPhChannelReadsPhWhileItsPhBoxIsTicked()
+        {
+            ralviVoChannel chan = mFixture.Devices().OfType<pHDevice>().Single(d => d.Is452Device()).InputChannels[0];
+            Assert.InRange(mFixture.ReadWithPhBox(chan, true), 0, 14);
+            mFixture.ReadWithPhBox(chan, false);
+        }
+
+        /// <summary>
+        /// At the highest rate the window accepts with the unit, each of the unit's rows changes
+        /// during a three-second run, which then ends by itself.
+        /// </summary>
+        [Fact]
+        public void EveryRowChangesAtTheHighestRateAcceptedAndSamplingEnds()
+        {
+            Button start = null;
+            ListView rows = null;
+            mFixture.OnWindow(() =>
+            {
+                start = PodFixture.All(mFixture.Main).OfType<Button>().Single(b => b.Text == "Start");
+                NumericUpDown[] numbers = start.Parent.Controls.OfType<NumericUpDown>().ToArray();    // rate, duration
+                numbers[0].Value = numbers[0].Maximum;
+                numbers[1].Value = 3;
+                rows = PodFixture.All(mFixture.Main).OfType<ListView>().Single();
+                foreach (ListViewItem row in rows.Items)
+                    row.SubItems[2].Text = "";
+                start.PerformClick();
+            });
+            PodFixture.WaitFor(() => mFixture.OnWindow(() => rows.Items.Cast<ListViewItem>().All(row => row.SubItems[2].Text != "")));
+            PodFixture.WaitFor(() => mFixture.OnWindow(() => start.Enabled));
         }
     }
 
@@ -281,6 +361,23 @@ namespace US2B.Tests
             send(1, "", "", "Remove");
             PodFixture.WaitFor(() => quad.GetCalibration(1).CalPointCount == 0 && shown() == 0);
             mFixture.OnWindow(() => form.Close());
+        }
+
+        [Fact]
+        public void PhPodReadsPhWhileItsPhBoxIsTicked()
+        {
+            ralviVoChannel chan = mFixture.Device<pHDevice>().InputChannels[0];
+            Assert.InRange(mFixture.ReadWithPhBox(chan, true), 0, 14);
+            Assert.InRange(mFixture.ReadWithPhBox(chan, false), -2000, 2000);
+        }
+
+        [Fact]
+        public void FourChannelPhChannelReadsPhWhileItsPhBoxIsTicked()
+        {
+            QuadpHDevice quad = mFixture.Device<QuadpHDevice>();
+            Assert.InRange(mFixture.ReadWithPhBox(quad.InputChannels[2], true), 0, 14);
+            Assert.True(quad.GetRaw_mV(1) && !quad.GetRaw_mV(2));
+            mFixture.ReadWithPhBox(quad.InputChannels[2], false);
         }
 
         [Fact]

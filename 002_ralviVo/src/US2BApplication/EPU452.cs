@@ -59,6 +59,8 @@ namespace US2BApplication
         public void AddChannel(ralviVoDevice device, int channel)
         {
             ralviVoDeviceList[channel - 1] = device;
+            // the unit streams nothing: its channels take the polled readings, below 1.01 Hz
+            device.MaxRate = 1;
         }
         public ralviVoDevice GetChannel(int channel)
         {

@@ -17,6 +17,7 @@ namespace US2BApplication
     /// </summary>
     public class PodVuMainForm : Form
     {
+        private const decimal MaximumRate = 100;
         private bool mAnalysisMode;
         private ralviVoHardware mHardware;
         private LargeDisplayController mLargeDisplay;
@@ -49,7 +50,7 @@ namespace US2BApplication
             mStartButton = NewButton("Start", delegate { StartSampling(); });
             mStopButton = NewButton("Stop", delegate { StopSampling(); });
             mStopButton.Enabled = false;
-            mRate = NewNumber(1, 0.1m, 100, 1);
+            mRate = NewNumber(1, 0.1m, MaximumRate, 1);
             mDuration = NewNumber(0, 0, 86400, 0);
             Button hardwareButton = NewButton("Hardware", delegate { mHardware.Show(); });
             mStartButton.Enabled = hardwareButton.Enabled = !analysisMode;
@@ -183,6 +184,7 @@ namespace US2BApplication
                     mChannels.Items.Add(row);
                 }
                 AddCommands(device);
+                BoundRate();
                 mLargeDisplay.UpdateDisplay(mChannels.Items.Count);
             });
         }
@@ -195,7 +197,7 @@ namespace US2BApplication
 
         /// <summary>
         /// One panel per channel, headed by the channel's name and its range (when it has a choice
-        /// of gains), holding the device's controls.
+        /// of gains), holding the device's controls and, for a pH channel, its pH box.
         /// </summary>
         private void AddCommands(ralviVoDevice device)
         {
@@ -231,6 +233,23 @@ namespace US2BApplication
                 }
                 mCommandsArea.Controls.Add(panel);
                 device.AddCommands(chan, panel);
+                // a pH channel reads mV until its pH box is ticked
+                pHDevice pH = device as pHDevice;
+                QuadpHDevice quad = device as QuadpHDevice;
+                if (pH != null || quad != null)
+                {
+                    CheckBox pHMode = new CheckBox();
+                    pHMode.AutoSize = true;
+                    pHMode.Text = "pH";
+                    pHMode.CheckedChanged += delegate
+                    {
+                        if (quad != null)
+                            quad.SetRaw_mV(chan.Number, !pHMode.Checked);
+                        else
+                            pH.Raw_mV = !pHMode.Checked;
+                    };
+                    panel.Controls.Add(pHMode);
+                }
             }
         }
 
@@ -249,8 +268,20 @@ namespace US2BApplication
                         mCommandsArea.Controls.Remove(panel);
                 }
                 mCommandsAdded.Remove(sender);
+                BoundRate();
                 mLargeDisplay.UpdateDisplay(mChannels.Items.Count);
             });
+        }
+
+        /// <summary>
+        /// The rate goes no higher than the slowest listed device delivers.
+        /// </summary>
+        private void BoundRate()
+        {
+            decimal maximum = MaximumRate;
+            foreach (ListViewItem row in mChannels.Items)
+                maximum = Math.Min(maximum, (decimal)(row.Tag as ralviVoChannel).Device.MaxRate);
+            mRate.Maximum = maximum;
         }
 
         private void device_DataReceived(ralviVoDevice sender, DataReceivedEventArgs e)
