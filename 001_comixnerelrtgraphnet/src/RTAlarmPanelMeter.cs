@@ -57,6 +57,8 @@ public class RTAlarmPanelMeter : RTPanelMeter
 		if (source != null)
 			{
 			base.Copy(source);
+			if (source.alarmTemplate != null)
+				alarmTemplate = (StringLabel)source.alarmTemplate.Clone();
 			}
 		}
 
@@ -183,7 +185,7 @@ public class RTAlarmPanelMeter : RTPanelMeter
 				// is applied only when the alarm fill differs from the normal fill, meaning an
 				// alarm is active.
 				attrib.FillColor = GetAlarmFillColor(primaryChannel, currentvaluez);
-				if (attrib.FillColor != ChartObjAttributes.FillColor)
+				if (attrib.FillColor != ctz)
 					template.LineColor = this.contrastTextAlarmColor;
 				}
 
