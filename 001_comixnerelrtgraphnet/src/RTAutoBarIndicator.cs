@@ -404,9 +404,9 @@ namespace com.ixnerel.rtgraphnet
 		  yAxis2.AxisMinorTickLength = yAxis2.AxisMajorTickLength/2;
 		  chartVu.AddChartObject(yAxis2);
 
-		  // A new alarm indicator is made on every build and bound to yAxis and the current bar.
+		  // A new alarm indicator is made on every build and bound to the value axis and the current bar.
 		  // It replaces the one made in the previous build.
-		  alarmIndicator = new RTAlarmIndicator(yAxis,barPlot);
+		  alarmIndicator = new RTAlarmIndicator(barOrientation == VERTICAL ? yAxis : xAxis, barPlot);
 		  chartVu.AddChartObject(alarmIndicator);
 
 		  barPlot.AddPanelMeter(numericPanelMeter);
