@@ -522,10 +522,12 @@ namespace com.ixnerel.rtgraphnet
 			chartVu.AddChartObject(this.meterNeedleIndicator1);
 			chartVu.AddChartObject(this.meterNeedleIndicator2);
 			chartVu.AddChartObject(this.meterNeedleIndicator3);
-			// Format 0 feeds the combo only two items, so the third needle is hidden. No code in
-			// this class sets it back to 1.
+			// Format 0 feeds the combo only two items, so the third needle is hidden. Other
+			// formats show it again.
 			if (this.graphFormat == 0)
 				this.meterNeedleIndicator3.ChartObjEnable = 0;
+			else
+				this.meterNeedleIndicator3.ChartObjEnable = 1;
 
 			chartVu.AddChartObject(this.dialInterior);
 			chartVu.AddChartObject(this.meterAxis);
