@@ -167,7 +167,7 @@ namespace com.ixnerel.rtgraphnet
         public RTAutoScrollGraph(double minx, double miny, double maxx, double maxy)
         {
             InitializeComponent();
-            InitRTAutoScrollGraph(minx, miny, maxx, maxy, ChartObj.MILLISECOND);
+            InitRTAutoScrollGraph(minx, miny, maxx, maxy, 0);
         }
         /// <summary>
         /// Same as RTAutoScrollGraph(double minx, double miny, double maxx, double maxy), except for the minx and maxx arguments are of type TimeSpan 
@@ -1232,6 +1232,7 @@ namespace com.ixnerel.rtgraphnet
             chartVu.AddChartObject(xAxisLab2);
 
             yAxisLab.SetBaseAxis(yAxis);
+            yAxisLab.CalcAutoAxisLabels();
             chartVu.AddChartObject(yAxisLab);
             yAxisLab2.SetBaseAxis(yAxis2);
             yAxisLab2.CalcAutoAxisLabels();
@@ -1429,6 +1430,8 @@ namespace com.ixnerel.rtgraphnet
             // Get wall time
             DateTime tnow = DateTime.Now;
             double curtime = ((tnow.Ticks - startTime.Ticks) / 10000.0); //milliseconds
+            if (xScaleType == 2)
+                curtime = new ChartCalendar(tnow).GetCalendarMsecs();
 
             sampleInterval = curtime - lastTime;
             lastTime = curtime;
@@ -1474,9 +1477,9 @@ namespace com.ixnerel.rtgraphnet
         /// </summary>
         public void UpdateScrollGraph(TimeSpan timestamp, Double[] values, bool updatedraw)
         {
-            // TotalMilliseconds is passed on as the timestamp and goes through the same
-            // timeBaseMultiplier scaling as a plain double.
-            UpdateScrollGraph(timestamp.TotalMilliseconds, values, updatedraw);
+            // TotalMilliseconds is turned into time-base units, which the double overload scales
+            // back to milliseconds.
+            UpdateScrollGraph(timestamp.TotalMilliseconds / timeBaseMultiplier, values, updatedraw);
         }
 
         /// <summary>
@@ -1519,7 +1522,7 @@ namespace com.ixnerel.rtgraphnet
         /// </summary>
         public void UpdateScrollGraph(TimeSpan timestamp, Double values, bool updatedraw)
         {
-            UpdateScrollGraph(timestamp.TotalMilliseconds, values, updatedraw);
+            UpdateScrollGraph(timestamp.TotalMilliseconds / timeBaseMultiplier, values, updatedraw);
         }
 
         /// <summary>
