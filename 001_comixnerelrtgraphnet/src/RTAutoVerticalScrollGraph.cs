@@ -737,7 +737,7 @@ namespace com.ixnerel.rtgraphnet
             // This call is required by the Windows.Forms Designer.
             InitializeComponent();
 
-            InitRTAutoScrollGraph(minx, miny, maxx, maxy, TimeCoordinates.MILLISECONDS);
+            InitRTAutoScrollGraph(minx, miny, maxx, maxy, CoordinateScaleType.CARTESIAN);
         }
 
         /// <summary>
@@ -1225,6 +1225,7 @@ namespace com.ixnerel.rtgraphnet
             chartVu.AddChartObject(xAxisLab2);
 
             yAxisLab.SetBaseAxis(yAxis);
+            yAxisLab.CalcAutoAxisLabels();
             chartVu.AddChartObject(yAxisLab);
 
             yAxisLab2.SetBaseAxis(yAxis2);
@@ -1525,7 +1526,7 @@ namespace com.ixnerel.rtgraphnet
         public void UpdateScrollGraph(TimeSpan timestamp, double[] values, bool updatedraw)
         {
             // Graph updates itself, no need to call draw()
-            UpdateScrollGraph(timestamp.TotalMilliseconds, values, updatedraw);
+            UpdateScrollGraph(timestamp.TotalMilliseconds/timeBaseMultiplier, values, updatedraw);
         }
 
         /// <summary>
@@ -1559,7 +1560,7 @@ namespace com.ixnerel.rtgraphnet
         public void UpdateScrollGraph(TimeSpan timestamp, double values, bool updatedraw)
         {
             // Graph updates itself, no need to call draw()
-            UpdateScrollGraph(timestamp.TotalMilliseconds, values, updatedraw);
+            UpdateScrollGraph(timestamp.TotalMilliseconds/timeBaseMultiplier, values, updatedraw);
         }
 
         /// <summary>
