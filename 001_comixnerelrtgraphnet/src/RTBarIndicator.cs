@@ -488,9 +488,8 @@ namespace com.ixnerel.rtgraphnet
 					numSegments = GetNumSegments(FillBaseValue, y, segmentSpacing, segmentValueRoundMode);
 					start = xyrect.GetX();
 					Ystart = FillBaseValue;
-					// Unlike the horizontal branch, the cap here is measured from FillBaseValue to
-					// ScaleStopY, not over the full scale.
-					maxSegSpan = ChartObjScale.ScaleStopY - FillBaseValue;
+					// As in the horizontal branch, the cap is measured over the full scale.
+					maxSegSpan = ChartObjScale.ScaleStopY - ChartObjScale.ScaleStartY;
 					maxSegments = (int)System.Math.Round(System.Math.Abs(maxSegSpan / segmentSpacing));
 					deltaValue = segmentSpacing;
 					dw = segmentWidth;
@@ -561,7 +560,7 @@ namespace com.ixnerel.rtgraphnet
 		public override bool CalcNearestPoint(Point2D testpoint, int nmode, NearestPointData nearestpoint)
 		{
 			bool found = false;
-			NearestPointData np = new NearestPointData();
+			NearestPointData np = nearestpoint != null ? nearestpoint : new NearestPointData();
 			found = CheckIntersection(testpoint, np);
 			if (found)
 			{
