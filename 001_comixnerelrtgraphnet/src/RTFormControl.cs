@@ -45,6 +45,9 @@ namespace com.ixnerel.rtgraphnet
 			if (source != null)
 			{
 				base.Copy(source);
+				controlSize = new Dimension(source.controlSize.Width, source.controlSize.Height);
+				controlBackground = source.controlBackground;
+				frame3DEnable = source.frame3DEnable;
 				// Form control is not copied
 			}
 		}
