@@ -101,9 +101,9 @@ namespace com.ixnerel.rtgraphnet
             // With no control list, sixteen default process variables are created so channel
             // lookups have a source.
             this.MakeDefaultDatasource(16);
-            InitDefaults();
             formControlTemplate = new RTFormControlPanelMeter(transform);
             formControlTemplate.InternalAction = false;
+            InitDefaults();
             SetChartObjScale(transform);
         }
         /// <summary>
@@ -137,9 +137,9 @@ namespace com.ixnerel.rtgraphnet
                 datasource = MakeDefaultDatasource(formcontrolarray.Count);
             }
             SetRTDataSource(datasource);
-            InitDefaults();
             formControlTemplate = new RTFormControlPanelMeter(transform, formcontrolarray, attrib);
             formControlTemplate.InternalAction = false;
+            InitDefaults();
             SetChartObjScale(transform);
             SetChartObjAttributes(attrib);
             // determine the number of rows and columns to display all the forms controls.
@@ -672,7 +672,7 @@ namespace com.ixnerel.rtgraphnet
 						{
 							radiobutton.BackColor=backgrndAttribcolor;
 						}
-						if(radioButtonChecked!=-1)
+						if(radioButtonChecked!=-1 && ((RTFormControl)formControlTemplate.FormControlList[radioButtonChecked]).FormControl is RadioButton)
 						{
 							theformcontrol = (RTFormControl)formControlTemplate.FormControlList[radioButtonChecked];
 							radiobutton =(RadioButton)theformcontrol.FormControl;
@@ -696,7 +696,7 @@ namespace com.ixnerel.rtgraphnet
 						if(button.ButtonSubtype==RTControlButton.RT_RADIO_BUTTON)
 						{
 							button.ButtonChecked=true;
-							if((radioButtonChecked!=-1)&&(radioButtonChecked!=cell))
+							if((radioButtonChecked!=-1)&&(radioButtonChecked!=cell)&&((RTFormControl)formControlTemplate.FormControlList[radioButtonChecked]).FormControl is RTControlButton)
 							{
 								rtthemeformcontrol = (RTFormControl)formControlTemplate.FormControlList[radioButtonChecked];
 								button = (RTControlButton)rtthemeformcontrol.FormControl;
