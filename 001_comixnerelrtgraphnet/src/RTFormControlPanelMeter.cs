@@ -583,6 +583,9 @@ namespace com.ixnerel.rtgraphnet
             else
                 rtformcontrol.SetChartObjComponent(ChartObjComponent);
             Point2D formpos = new Point2D();
+            RTProcessVar channelsource = GetRTProcessVar(channel);
+            if (channelsource != null)
+                formpos = new Point2D(channelsource.CurrentValue, channelsource.CurrentValue);
             Dimension controlsizepx = ChartObjScale.ConvertDimension(PHYSICAL_COORD, rtformcontrol.Frame3D.FrameSize, PositionType);
             Point2D textposition = GetLocation(PHYSICAL_COORD);
             if (rtformcontrol != null)
