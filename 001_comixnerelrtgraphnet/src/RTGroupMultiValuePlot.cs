@@ -174,7 +174,7 @@ namespace com.ixnerel.rtgraphnet
                 else
                 {
                     devsy = ChartObjScale.ScaleStartY + ncount * barspread;
-                    devsx = ChartObjScale.ScaleStopX;
+                    devsx = ChartObjScale.ScaleStartX;
                 }
                 barframe.SetFrame(devsx, devsy, barwidth, barspread);
                 DrawRTIndicatorStrings(g2, ncount, barframe);
