@@ -64,9 +64,9 @@ namespace com.ixnerel.rtgraphnet
                 outerValueArcNormalized=source.outerValueArcNormalized;
                 segmentWidth=source.segmentWidth;
                 segmentSpacing=source.segmentSpacing;
-                // The background is cloned only when this object already has one, so a copy made
-                // into a fresh object keeps its own background.
-                if(indicatorBackground!=null)indicatorBackground=(ChartAttribute)((ChartObj)source.indicatorBackground).Clone();
+                // The background is cloned only when the source has one, so a source without one
+                // leaves this object's own background in place.
+                if(source.indicatorBackground!=null)indicatorBackground=(ChartAttribute)((ChartObj)source.indicatorBackground).Clone();
                 indicatorBackgroundEnable = source.indicatorBackgroundEnable;
                 segmentValueRoundMode = source.segmentValueRoundMode;
                 indicatorSubtype = source.indicatorSubtype;
