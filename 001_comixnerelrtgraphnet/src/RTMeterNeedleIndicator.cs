@@ -350,7 +350,8 @@ namespace com.ixnerel.rtgraphnet
 				2.0*(yradius + yradius*tempneedleLength) );
 			Arc2D pie1 = new Arc2D( rect1, (angle-pieWedgeDegrees/2.0),
 				pieWedgeDegrees, 2);
-			ChartObjScale.SetCurrentAttributes( ChartObjAttributes );
+			if ( AlarmIndicatorColorMode != 1 )
+				ChartObjScale.SetCurrentAttributes( ChartObjAttributes );
 
 			// This replaces the caller's path only within this method. The caller's path object is
 			// not reset by these draw calls.
