@@ -290,7 +290,7 @@ namespace com.ixnerel.rtgraphnet
 						else
 							xval2 = ((RTAlarm)alarmList[i+1]).AlarmLimitValue;
 					}
-					else if (talarm.AlarmType == 0)
+					else
 					{
 						if (i == 0) // first limit
 							xval = primaryAxis.GetAxisMin();
