@@ -583,11 +583,10 @@ namespace com.ixnerel.rtgraphnet {
                         axislen = barRect.GetX();
 
                         axisStart = FillBaseValue;
-                        axisLength = ChartObjScale.ScaleStopY - FillBaseValue;
-                        // The vertical segmented path measures the cap from FillBaseValue to
-                        // ScaleStopY rather than over the whole Y scale. So with a base of 50 on a
-                        // 0 to 100 scale and a spacing of 10, at most 5 segments are drawn, in
-                        // either direction.
+                        axisLength = ChartObjScale.ScaleStopY - ChartObjScale.ScaleStartY;
+                        // The vertical segmented path measures the cap over the whole Y scale, as
+                        // the horizontal path does. So with a 0 to 100 scale and a spacing of 10,
+                        // at most 10 segments are drawn, in either direction.
                         negativeCount = (int)System.Math.Round(System.Math.Abs(axisLength / segmentSpacing));
 
                         segmentStep = segmentSpacing;
