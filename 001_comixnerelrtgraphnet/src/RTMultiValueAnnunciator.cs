@@ -259,8 +259,8 @@ public class RTMultiValueAnnunciator : RTMultiValueIndicator {
 	private void DrawRTMultiValueAnnunciator(System.Drawing.Graphics g2,System.Drawing.Drawing2D.GraphicsPath path) {
 		// Only as many cells as both channels and grid slots allow are drawn, matching the count
 		// built by CreateMultiValueAnnunciator. A grid enlarged after construction still draws
-		// only the cells already built, because the list is indexed directly.
-		int nchannels = Math.Min(numChannels, (numberRows * numberColumns));
+		// only the cells already built, because the count is also limited to the list size.
+		int nchannels = Math.Min(Math.Min(numChannels, (numberRows * numberColumns)), annunCellList.Count);
 		double xmarginx = cellColumnMargin / numberColumns;
 		double xmarginy = cellRowMargin / numberRows;
 		Rectangle2D cellrect = new Rectangle2D(0, 0, 1.0, 1.0);
@@ -342,9 +342,7 @@ public class RTMultiValueAnnunciator : RTMultiValueIndicator {
 	///  <returns>true if the testpoint is within range of this object</returns>
 	public override bool CalcNearestPoint(Point2D testpoint, int nmode, NearestPointData nearestpoint) {
 		bool found = false;
-		// The caller's nearestpoint object is never filled in; only the true/false result reaches
-		// the caller.
-		NearestPointData np = new NearestPointData();					// allocate object for calculation
+		NearestPointData np = nearestpoint != null ? nearestpoint : new NearestPointData();
 
 		if(CheckIntersection(testpoint, np))			// check for intersection
 			found = true;
@@ -354,7 +352,7 @@ public class RTMultiValueAnnunciator : RTMultiValueIndicator {
 	public override bool CheckIntersection(Point2D testpoint, NearestPointData np) {
 		bool isIntersect = false;
 
-		int nchannels = Math.Min(numChannels, (numberRows * numberColumns));
+		int nchannels = Math.Min(Math.Min(numChannels, (numberRows * numberColumns)), annunCellList.Count);
 		// The first cell that contains the point wins, and its index is stored as
 		// NearestGroupIndex. When nothing matches, np is left without a group index.
 		for(int i = 0; i < nchannels; i++) {
