@@ -181,10 +181,14 @@ namespace com.ixnerel.rtgraphnet
 		/// <param name="pv">The RTProcessVar that is to be subscribed to the RTMultiValueIndicator object.</param>
 		public void SetRTDataSource(RTProcessVar pv)
 		{
-			// The assignment is skipped when the data source is null or has no cell at
-			// primaryChannel yet. numChannels is still forced to 1 either way.
-			if ((this.rtDataSource != null) && (this.primaryChannel < this.rtDataSource.Count))
+			// The assignment is skipped when the data source is null. Missing cells up to
+			// primaryChannel are added first. numChannels is still forced to 1 either way.
+			if (this.rtDataSource != null)
+			{
+				while (this.rtDataSource.Count <= this.primaryChannel)
+					this.rtDataSource.AddProcessVar(null);
 				this.rtDataSource[this.primaryChannel] = pv;
+			}
 			this.numChannels = 1; // make the RTlineandvalueindicator only display one channel
 		}
 
