@@ -40,6 +40,7 @@ namespace com.ixnerel.rtgraphnet
 			if (source != null)
 			{
 				base.Copy(source);
+				numericTemplate = (NumericLabel)source.numericTemplate.Clone();
 			}
 		}
 
@@ -141,7 +142,7 @@ namespace com.ixnerel.rtgraphnet
 					txtattrib.FillColor = GetAlarmFillColor(primaryChannel, fval);
 					// Contrast text is used only when the alarm fill differs from the normal fill,
 					// so text stays readable on an alarm background.
-					if (txtattrib.FillColor != base.ChartObjAttributes.FillColor)
+					if (txtattrib.FillColor != saveColor)
 						txtlabel.LineColor = contrastTextAlarmColor;
 				}
 				// The frame object is built once and re-initialised on later draws rather than
