@@ -184,6 +184,7 @@ namespace com.ixnerel.rtgraphnet
         {
             // The type is always set to 0 (positional). Changing PIDType later does not recompute
             // the gains until a tuning property is set.
+            InitDefaults();
             SetPIDParameters(0, setpnt,  steadstat,  prop,  integ,  deriv,  lowclmp,  highclmp,  rateclmp,  sampleper,  filterconst);
         }// end of RTPIDControl()
         /// <summary>
@@ -200,6 +201,7 @@ namespace com.ixnerel.rtgraphnet
         {
             // Reuses the current clamp fields, which at construction still hold their initializer
             // values (±1.0E6 range and 1.0E7 rate).
+            InitDefaults();
             SetPIDParameters(0, setpnt, steadstat, prop, integ, deriv,lowclamp, highclamp, rateclamp, sampleper, filterconst);
         }        
         /// <summary>
