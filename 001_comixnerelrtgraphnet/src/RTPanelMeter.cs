@@ -174,6 +174,19 @@ public abstract class RTPanelMeter : RTSingleValueIndicator
 		if (source != null)
 			{
 			base.Copy(source);
+			panelMeterPosition = source.panelMeterPosition;
+			rtPlotObj = source.rtPlotObj;
+			panelMeterPositionReference = source.panelMeterPositionReference;
+			chartTextPositionReference = source.chartTextPositionReference;
+			panelMeterRectangle = (Rectangle2D)source.panelMeterRectangle.Clone();
+			frame3DEnable = source.frame3DEnable;
+			panelMeterMinWidth = source.panelMeterMinWidth;
+			indicatorRect = (Rectangle2D)source.indicatorRect.Clone();
+			positionReference = (Rectangle2D)source.positionReference.Clone();
+			panelMeterNudge = source.panelMeterNudge;
+			panelMeterChannel = source.panelMeterChannel;
+			contrastTextAlarmColor = source.contrastTextAlarmColor;
+			defaultTextBrightnessColor = source.defaultTextBrightnessColor;
 			}
 		}
 /// <summary>
@@ -699,13 +712,12 @@ public abstract class RTPanelMeter : RTSingleValueIndicator
 
 	/// <summary>
 	/// A hit anywhere on the readout reports the data source's current value at distance 0 and
-	/// index 0; a miss reports nothing found. The caller's nearestpoint argument is not filled in
-	/// here.
+	/// index 0 in the caller's nearestpoint argument; a miss reports nothing found.
 	/// </summary>
 	public override bool CalcNearestPoint(Point2D testpoint, int nmode, NearestPointData nearestpoint)
 		{
 		bool nearestpointfound = false;
-		NearestPointData np = new NearestPointData();
+		NearestPointData np = nearestpoint;
 		// see if the testpoint intersects the symbol
 		if (CheckIntersection(testpoint, np))
 			{
