@@ -873,12 +873,12 @@ namespace com.ixnerel.rtgraphnet
             {
             int currentindex = 0;
             com.ixnerel.chart2dnet.Point2D p = new com.ixnerel.chart2dnet.Point2D(0, 0);
-            // With no dataset the result is the point (0, 0).
-            if(processVarDataset != null)
+            // With no dataset or no points the result is the point (0, 0).
+            if(processVarDataset != null && processVarDataset.NumberDatapoints > 0)
                 {
-                // backcount is capped at the point count. Index = count - backcount - 1: with 10
+                // backcount is capped at the oldest point. Index = count - backcount - 1: with 10
                 // points, 0 gives index 9 (the newest) and 3 gives index 6.
-                backcount = Math.Min(processVarDataset.NumberDatapoints, backcount);
+                backcount = Math.Min(processVarDataset.NumberDatapoints - 1, backcount);
                 currentindex = processVarDataset.NumberDatapoints;
                 p = processVarDataset.GetDataPoint(currentindex - backcount - 1);
                 }
