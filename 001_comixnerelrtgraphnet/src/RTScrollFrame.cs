@@ -303,12 +303,12 @@ namespace com.ixnerel.rtgraphnet {
 				processvar = (RTProcessVar) pvarlist[0];
 				lastpoint = processvar.ProcessVarDataset.NumberDatapoints;
 				lp = System.Math.Min(backcount, lastpoint);
-				minmin = processvar.ProcessVarDataset.GetXDataValue(lastpoint - lp - 1);
+				minmin = processvar.ProcessVarDataset.GetXDataValue(System.Math.Max(0, lastpoint - lp - 1));
 				for (int i = 1; i < pvarlist.Count; i++) {
 					processvar = (RTProcessVar) pvarlist[i];
 					lastpoint = processvar.ProcessVarDataset.NumberDatapoints;
 					lp = System.Math.Min(backcount, lastpoint);
-					currentmin = processvar.ProcessVarDataset.GetXDataValue(lastpoint - lp - 1);
+					currentmin = processvar.ProcessVarDataset.GetXDataValue(System.Math.Max(0, lastpoint - lp - 1));
 
 					if (currentmin < minmin) {
 						minmin = currentmin;
