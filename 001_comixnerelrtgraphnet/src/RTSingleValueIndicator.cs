@@ -68,11 +68,14 @@ namespace com.ixnerel.rtgraphnet
             base.Copy(source);
             this.alarmIndicatorColorMode = source.alarmIndicatorColorMode;
 
-            // Copies into the existing rtDataSource rather than sharing the source's object, so
-            // this indicator must already have a data source or the call throws.
+            // Copies into the existing rtDataSource rather than sharing the source's object; an
+            // indicator without a data source takes the source's object.
             if (source.rtDataSource != null)
             {
-                this.rtDataSource.Copy(source.rtDataSource);
+                if (this.rtDataSource == null)
+                    this.rtDataSource = source.rtDataSource;
+                else
+                    this.rtDataSource.Copy(source.rtDataSource);
             }
         }
 
