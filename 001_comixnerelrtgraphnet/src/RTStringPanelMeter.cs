@@ -72,6 +72,8 @@ namespace com.ixnerel.rtgraphnet
             if (source != null)
             {
                 base.Copy(source);
+                stringType = source.stringType;
+                stringTemplate = (StringLabel)source.stringTemplate.Clone();
             }
         }
         /// <summary>
@@ -258,7 +260,7 @@ namespace com.ixnerel.rtgraphnet
 				pmetercolors.FillColor = GetAlarmFillColor(primaryChannel, currentprocessvar);
 				// When the background takes an alarm fill different from the normal fill, the text
 				// switches to the contrast colour so it stays readable.
-				if (pmetercolors.FillColor != ChartObjAttributes.FillColor)
+				if (pmetercolors.FillColor != savepmeterfillcolor)
 				{
 					stringTemplate.LineColor = contrastTextAlarmColor;
 				}
