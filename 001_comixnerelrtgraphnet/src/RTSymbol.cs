@@ -29,8 +29,9 @@ public class RTSymbol : GraphObj {
         this.symbolNumber=source.symbolNumber;
         this.maxSymbolNum=source.maxSymbolNum;
         // The shape is rebuilt from the number rather than shared with the source, so the copy
-        // owns its own path. A user-defined shape is not rebuilt this way and comes back null.
-        this.symbolShape=CalcSymbolShape(this.symbolNumber);
+        // owns its own path. A user-defined shape is cloned from the source instead.
+        this.symbolShape=(this.symbolNumber==ChartConst.SYMBOL_USERDEF && source.symbolShape!=null) ?
+            (GraphicsPath)source.symbolShape.Clone() : CalcSymbolShape(this.symbolNumber);
     }
 
     public override Object Clone() {
@@ -154,9 +155,9 @@ public class RTSymbol : GraphObj {
         if(GetChartObjEnable()!=ChartConst.ENABLE_ON) return;
         if((l_nerror=this.ErrorCheck(0))!=0) return;
         // SYMBOL_NONE is skipped here because CalcSymbolShape returns null for it, and DrawSymbol
-        // would fail cloning a null shape. Unknown numbers also give a null shape but are not
-        // caught by this test.
-        if(this.symbolNumber!=ChartConst.SYMBOL_NONE) {
+        // would fail cloning a null shape. Unknown numbers also give a null shape and are
+        // skipped as well.
+        if(this.symbolNumber!=ChartConst.SYMBOL_NONE && this.symbolShape!=null) {
             PrePlot(g2); // absorb some common setup opertions
             BoundingBox.Reset();
             DrawSymbol(g2);
