@@ -45,6 +45,7 @@ namespace com.ixnerel.rtgraphnet
 				if (source.frame3d != null)
 					this.frame3d = (RT3DFrame)source.frame3d.Clone();
 				this.tightenTextBox = source.tightenTextBox;
+				this.frame3DEnable = source.frame3DEnable;
 			}
 		}
 		/// <summary>
