@@ -53,11 +53,12 @@ namespace com.ixnerel.rtgraphnet
 		/// <param name="source">RTTimePanelMeter class object that is to be copied.</param>
         public void Copy(RTTimePanelMeter source)
 		{
-			// Only base state is copied. The clone keeps its own default time template, so
-			// template formatting and TextColor are not carried over.
+			// Base state is copied, and the time template is cloned so that template
+			// formatting and TextColor are carried over.
 			if(source != null)
 			{
 				base.Copy(source);
+				timeTemplate = source.timeTemplate != null ? (TimeLabel)source.timeTemplate.Clone() : null;
 			}
 		}
 
