@@ -377,15 +377,15 @@ namespace com.ixnerel.rtgraphnet
             {
                 pv = (RTProcessVar)shortlist[0];
                 npts = pv.ProcessVarDataset.NumberDatapoints;
-                back = Math.Min(backcount, npts);
-                maxy = pv.ProcessVarDataset.GetXDataValue(npts - back - 1);
+                back = Math.Min(backcount + 1, npts);
+                maxy = pv.ProcessVarDataset.GetXDataValue(npts - back);
                 // find the smallest and largest value
                 for (int i = 1; i < shortlist.Count; i++)
                 {
                     pv = (RTProcessVar)shortlist[i];
                     npts = pv.ProcessVarDataset.NumberDatapoints;
-                    back = Math.Min(backcount, npts);
-                    miny = pv.ProcessVarDataset.GetXDataValue(npts - back - 1);
+                    back = Math.Min(backcount + 1, npts);
+                    miny = pv.ProcessVarDataset.GetXDataValue(npts - back);
                     if (miny < maxy)
                     {
                         maxy = miny;
@@ -825,10 +825,10 @@ namespace com.ixnerel.rtgraphnet
                             if (timeStampMode == CURRENTTIMESTAMP)
                             {
                                 t = GetMaxProcessVarTimeValue();
-                                // In this branch the top comes from the current X maximum or the
+                                // In this branch the top comes from the newest time stamp or the
                                 // frame extent, whichever is larger, and the bottom from
                                 // GetProcessVarTimeValue.
-                                endy = Math.Max(tmax, frameExtent);
+                                endy = Math.Max(t, frameExtent);
                                 starty = GetProcessVarTimeValue(backcount2);
                             }
                             else
