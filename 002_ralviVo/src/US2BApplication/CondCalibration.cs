@@ -102,6 +102,16 @@ namespace US2BApplication
             {
                 mDevice.Port.SendString("set k 0");
                 mDevice.Port.SendString("set tds 0");
+
+                textBox1.Enabled = false;
+                textBox2.Enabled = false;
+                textBox3.Enabled = false;
+                textBox4.Enabled = false;
+                ButtonApply1.Enabled = false;
+                ButtonApply2.Enabled = false;
+
+                // Raw mode has no values to apply, so Enter applies nothing.
+                AcceptButton = null;
             }
         }
 
@@ -149,7 +159,7 @@ namespace US2BApplication
 
         private void textBox1_TextChanged(object sender, EventArgs e)
         {
-            ButtonApply1.Enabled = !string.IsNullOrEmpty(textBox1.Text);
+            ButtonApply1.Enabled = !string.IsNullOrEmpty(textBox1.Text) || !string.IsNullOrEmpty(textBox2.Text);
             // The constant and the calibration value exclude each other. Typing in one clears the
             // other, so the Apply handler sends whichever one is filled.
             if (!string.IsNullOrEmpty(textBox1.Text))
@@ -165,7 +175,7 @@ namespace US2BApplication
 
         private void textBox2_TextChanged(object sender, EventArgs e)
         {
-            ButtonApply1.Enabled = !string.IsNullOrEmpty(textBox2.Text);
+            ButtonApply1.Enabled = !string.IsNullOrEmpty(textBox1.Text) || !string.IsNullOrEmpty(textBox2.Text);
             if (!string.IsNullOrEmpty(textBox2.Text))
             {
                 textBox1.Text = "";
@@ -191,7 +201,7 @@ namespace US2BApplication
 
         private void textBox3_TextChanged(object sender, EventArgs e)
         {
-            ButtonApply2.Enabled = !string.IsNullOrEmpty(textBox3.Text);
+            ButtonApply2.Enabled = !string.IsNullOrEmpty(textBox3.Text) || !string.IsNullOrEmpty(textBox4.Text);
             if (!string.IsNullOrEmpty(textBox3.Text))
             {
                 textBox4.Text = "";
@@ -205,7 +215,7 @@ namespace US2BApplication
 
         private void textBox4_TextChanged(object sender, EventArgs e)
         {
-            ButtonApply2.Enabled = !string.IsNullOrEmpty(textBox4.Text);
+            ButtonApply2.Enabled = !string.IsNullOrEmpty(textBox3.Text) || !string.IsNullOrEmpty(textBox4.Text);
             if (!string.IsNullOrEmpty(textBox4.Text))
             {
                 textBox3.Text = "";
