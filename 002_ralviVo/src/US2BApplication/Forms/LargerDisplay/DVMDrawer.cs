@@ -67,6 +67,7 @@ namespace US2BApplication.Forms.LargerDisplay
                 // Sizes are tried from largest down, so the first size where every string fits is
                 // the largest that fits.
                 if (FontTooLarge == false) return TestFont;
+                TestFont.Dispose();
             }
             if (SmallestOnFail == false)
                 return OriginalFont;
@@ -141,7 +142,8 @@ namespace US2BApplication.Forms.LargerDisplay
                 Rectangle labelRect = new Rectangle(basicCell.Left, basicCell.Top, ourWidth, basicCell.Height);
                 // Only the name and style of the passed font are used; the size is chosen by the
                 // search between 1 and kMaxLabelFontSize.
-                Font labelFont = GetAdjustedFont(g2, ChanNumberStrings, new Font("Arial", labelRect.Height, GraphicsUnit.Pixel), labelRect.Size, kMaxLabelFontSize, 1, out int ignoreW, true);
+                Font baseFont = new Font("Arial", labelRect.Height, GraphicsUnit.Pixel);
+                Font labelFont = GetAdjustedFont(g2, ChanNumberStrings, baseFont, labelRect.Size, kMaxLabelFontSize, 1, out int ignoreW, true);
                 // The label strip shrinks to the widest channel number, so the value column starts
                 // right after the numbers.
                 labelRect.Width = ignoreW;
@@ -159,8 +161,9 @@ namespace US2BApplication.Forms.LargerDisplay
                 Rectangle col3Rect = new Rectangle(col2Rect.Right, basicCell.Top, col3width, col2height);
 
                 // Two different fonts for second and third column - ensure both are readable
-                Font col2BestFont = GetAdjustedFont(g2, ChanValueStrings, new Font("Arial", labelRect.Height, GraphicsUnit.Pixel), col2Rect.Size, kMaxFontSize, 1, out int ignoreV2, true);
-                Font col3BestFont = GetAdjustedFont(g2, ChanUnitStrings, new Font("Arial", labelRect.Height, GraphicsUnit.Pixel), col3Rect.Size, kMaxFontSize, 1, out int ignoreV3, true);
+                Font col2BestFont = GetAdjustedFont(g2, ChanValueStrings, baseFont, col2Rect.Size, kMaxFontSize, 1, out int ignoreV2, true);
+                Font col3BestFont = GetAdjustedFont(g2, ChanUnitStrings, baseFont, col3Rect.Size, kMaxFontSize, 1, out int ignoreV3, true);
+                baseFont.Dispose();
 
                 // make a common font - italic if used
                 Font commonCol2col3Font = new Font((col2BestFont.Height < col3BestFont.Height) ? col2BestFont : col3BestFont, FontStyle.Italic);
@@ -208,6 +211,11 @@ namespace US2BApplication.Forms.LargerDisplay
 
                 // Show completed image
                 e.Graphics.DrawImage(DB, 0, 0);
+                labelFont.Dispose();
+                col2BestFont.Dispose();
+                col3BestFont.Dispose();
+                commonCol2col3Font.Dispose();
+                g2.Dispose();
             }
             catch (Exception)
             {
