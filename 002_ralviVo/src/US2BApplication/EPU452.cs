@@ -697,7 +697,7 @@ namespace US2BApplication
                     float value = ((Interface)Epu452Manager.SerialInterface).Vex(ActionE.Get, Channel, 0.0f);
                     value /= 1000;
                     Epu452Manager.GetChannel(Channel).ProcessData(
-                        DeviceName + " Vex " + value.ToString() + " V\r");
+                        DeviceName + " Vex " + value.ToString(CultureInfo.InvariantCulture) + " V\r");
                 }
                 else
                 {
@@ -710,7 +710,7 @@ namespace US2BApplication
                 if (splitted.Length == 3)
                 {
                     float value = 0.0f;
-                    var isFloat = float.TryParse(splitted[2], out value);
+                    var isFloat = float.TryParse(splitted[2], NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     value *= 1000;
                     if (isFloat)
                     {

@@ -465,14 +465,14 @@ namespace ralviVo.Hardware
             {
                 args.Time = TimeSpan.FromSeconds(fLines / fRate);
                 fLines++;
-                args.Value = BitConverter.ToSingle(data, 0);
+                args.Value = BitConverter.ToSingle(data, data.Length - n);
                 if (fInvert)
                     args.Value = -args.Value;
 
                 // sometimes we get garbage data, not sure why :(
                 if (args.Value < InputChannels[0].LowerLimit || args.Value > InputChannels[0].UpperLimit)
                 {
-                    Console.WriteLine("Biosensor: {5}: 0x{0:x2}{1:x2}{2:x2}{3:x2} = {4}", data[0], data[1], data[2], data[3], args.Value, args.Time);
+                    Console.WriteLine("Biosensor: {5}: 0x{0:x2}{1:x2}{2:x2}{3:x2} = {4}", data[data.Length - n], data[data.Length - n + 1], data[data.Length - n + 2], data[data.Length - n + 3], args.Value, args.Time);
                 }
 
                 base.OnDataReceived(args);
@@ -645,7 +645,7 @@ namespace ralviVo.Hardware
 
         private void vex_ValueChanged(Object sender, EventArgs e)
         {
-            Port.SendString(String.Format("set Vex {0}", (double)fVexControl.Value / 1000.0));
+            Port.SendString(String.Format(CultureInfo.InvariantCulture, "set Vex {0}", (double)fVexControl.Value / 1000.0));
         }
 
         private void comboBoxVex_SelectionChangeCommitted(Object sender, EventArgs e)
@@ -654,7 +654,7 @@ namespace ralviVo.Hardware
             Console.WriteLine("  comboBoxVex_SelectionChangeCommitted: {0}, '{1}'", ctrl.SelectedIndex, ctrl.SelectedItem);
             // Items are millivolt strings; the device takes volts, so -650 becomes "set Vex
             // -0.65".
-            Port.SendString(String.Format("set Vex {0}", Convert.ToDouble(ctrl.SelectedItem) / 1000.0));
+            Port.SendString(String.Format(CultureInfo.InvariantCulture, "set Vex {0}", Convert.ToDouble(ctrl.SelectedItem, CultureInfo.InvariantCulture) / 1000.0));
         }
 
         private void zeroOn_CheckedChanged(Object sender, EventArgs e)
