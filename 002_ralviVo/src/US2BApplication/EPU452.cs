@@ -623,7 +623,7 @@ namespace US2BApplication
                 if (splitted.Length == 3 || (splitted.Length == 4 && DeviceName.Equals(DeviceNames.EPU357, StringComparison.OrdinalIgnoreCase)))
                 {
                     float value = 0.0f;
-                    if(float.TryParse(splitted[2], out value))
+                    if(float.TryParse(splitted[2], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
                     {
                         ((Interface)Epu452Manager.SerialInterface).RangeAtChannel(ActionE.Set, Channel, value);
                         return;

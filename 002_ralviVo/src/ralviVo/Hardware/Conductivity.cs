@@ -201,8 +201,8 @@ namespace ralviVo.Hardware
 							}
 						}
 						InputChannels[0].UnitName = "mS/cm";
-						// Limits are rescaled only when both tds and k are known numbers.
-						if (!double.IsNaN(tds) && !double.IsNaN(kValue))
+						// Limits are rescaled whenever k is a positive number.
+						if (kValue > 0)
 						{
 							InputChannels[0].UpperLimit = InputChannels[0].Gain * kValue;
 							InputChannels[0].LowerLimit = -InputChannels[0].Gain * kValue / 20;
@@ -441,16 +441,15 @@ namespace ralviVo.Hardware
 		{
 			DataReceivedEventArgs eventData = new DataReceivedEventArgs();
 			eventData.Chan = 0;
-			// Runs once per whole 4-byte group, but every pass decodes bytes 0-3, so each event
-			// carries the first float.
-			for (int offset = data.Length; offset >= 4; offset -= 4)
+			// Runs once per whole 4-byte group, and each pass decodes its own group.
+			for (int offset = 0; offset + 4 <= data.Length; offset += 4)
 			{
 				eventData.Time = TimeSpan.FromSeconds(fLines / fRate);
 				++fLines;
-				eventData.Value = BitConverter.ToSingle(data, 0);
+				eventData.Value = BitConverter.ToSingle(data, offset);
 				// Out-of-range values are logged with their raw bytes and still reported.
 				if (eventData.Value < InputChannels[0].LowerLimit || eventData.Value > InputChannels[0].UpperLimit)
-					System.Console.WriteLine("Conductivity: {5}: 0x{0:x2}{1:x2}{2:x2}{3:x2} = {4}", data[0], data[1], data[2], data[3], eventData.Value, eventData.Time);
+					System.Console.WriteLine("Conductivity: {5}: 0x{0:x2}{1:x2}{2:x2}{3:x2} = {4}", data[offset], data[offset + 1], data[offset + 2], data[offset + 3], eventData.Value, eventData.Time);
 				OnDataReceived(eventData);
 			}
 		}
@@ -482,9 +481,9 @@ namespace ralviVo.Hardware
 				Range = CondRangeType.R20US;
 			else if (gain == 0.002)
 				Range = CondRangeType.R2US;
-			// The gain is formatted with the current culture, so a comma decimal separator reaches
-			// the device unchanged.
-			Port.SendString(string.Format("set range {0} auto", gain));
+			// The gain is formatted with the invariant culture, so the device always receives a
+			// dot decimal separator.
+			Port.SendString(string.Format(CultureInfo.InvariantCulture, "set range {0} auto", gain));
 		}
 
 		public override void StartSampling(double rate, TimeSpan duration)
