@@ -440,12 +440,13 @@ namespace ralviVo.Hardware
             fLastTime = Environment.TickCount;
             e.Time = TimeSpan.FromSeconds(fLines / fRate);
             fLines++;
+            int o = data.Length - l;
             for (int i = 0; i < NumberOfInputs; i++)
             {
                // The float bytes arrive in the reverse order from what BitConverter reads on this
                // platform, so each 4-byte group is flipped in place first.
-               Array.Reverse(data, i * 4, 4);
-               e.Values[i] = BitConverter.ToSingle(data, i * 4);
+               Array.Reverse(data, o + i * 4, 4);
+               e.Values[i] = BitConverter.ToSingle(data, o + i * 4);
                if(fRaw_mV[i])
                {
                   e.Values[i] = (int)((e.Values[i] * fCalibration[i].Slope + fCalibration[i].Offset) * 1e6) / 1e3;
@@ -454,7 +455,7 @@ namespace ralviVo.Hardware
                // still passed on.
                if (e.Values[i] < InputChannels[i].LowerLimit || e.Values[i] > InputChannels[i].UpperLimit)
                {
-                  Console.WriteLine("QuadpH: {5}: 0x{0:x2}{1:x2}{2:x2}{3:x2} = {4}", data[i * 4 + 0], data[i * 4 + 1], data[i * 4 + 2], data[i * 4 + 3], e.Values[i], e.Time);
+                  Console.WriteLine("QuadpH: {5}: 0x{0:x2}{1:x2}{2:x2}{3:x2} = {4}", data[o + i * 4 + 0], data[o + i * 4 + 1], data[o + i * 4 + 2], data[o + i * 4 + 3], e.Values[i], e.Time);
                }
             }
 
