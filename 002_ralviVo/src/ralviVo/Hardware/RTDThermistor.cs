@@ -286,8 +286,7 @@ namespace ralviVo.Hardware
         }
 
         /// <summary>
-        /// Each 4-byte block is counted as one sample, but every pass decodes the same first four
-        /// bytes, so a longer buffer repeats one value.
+        /// Each 4-byte block is decoded as one sample, in order from the start of the buffer.
         /// </summary>
         public override void ProcessData(byte[] data)
         {
@@ -299,10 +298,10 @@ namespace ralviVo.Hardware
                 dataArgs.Time = TimeSpan.FromSeconds(fLines / fRate);
                 fLines++;
                 // BitConverter uses the machine's byte order, which is little-endian on Windows.
-                dataArgs.Value = BitConverter.ToSingle(data, 0);
+                dataArgs.Value = BitConverter.ToSingle(data, data.Length - i);
                 if ((dataArgs.Value < InputChannels[0].LowerLimit)
                 || (dataArgs.Value > InputChannels[0].UpperLimit))
-                    Console.WriteLine("RTDThermistor: {5}: 0x{0:x2}{1:x2}{2:x2}{3:x2} = {4}", data[0], data[1], data[2], data[3], dataArgs.Value, dataArgs.Time);
+                    Console.WriteLine("RTDThermistor: {5}: 0x{0:x2}{1:x2}{2:x2}{3:x2} = {4}", data[data.Length - i], data[data.Length - i + 1], data[data.Length - i + 2], data[data.Length - i + 3], dataArgs.Value, dataArgs.Time);
                 OnDataReceived(dataArgs);
             }
         }
