@@ -151,7 +151,7 @@ namespace ralviVo.Hardware
 					{
 						// The type box index equals the enum value, so the item list order must
 						// match ThermocoupleType; the list has no IPC entry.
-						if (fTypeControl.SelectedIndex != (int)Type)
+						if (fTypeControl.SelectedIndex != (int)Type && (int)Type < fTypeControl.Items.Count)
 							fTypeControl.SelectedIndex = (int)Type;
 					}));
 
@@ -276,20 +276,20 @@ namespace ralviVo.Hardware
         }
 
         /// <summary>
-        /// Repeats the first four bytes for every block; a short buffer gives no sample.
+        /// Reads one sample from each four-byte block; a short buffer gives no sample.
         /// </summary>
         public override void ProcessData(byte[] data)
         {
             DataReceivedEventArgs dataArgs = new DataReceivedEventArgs();
             dataArgs.Chan = 0;
-            for (int i = data.Length; i >= 4; i -= 4)
+            for (int i = 0; i + 4 <= data.Length; i += 4)
             {
                 dataArgs.Time = TimeSpan.FromSeconds(fLines / fRate);
                 fLines++;
-                dataArgs.Value = BitConverter.ToSingle(data, 0);
+                dataArgs.Value = BitConverter.ToSingle(data, i);
                 if ((dataArgs.Value < InputChannels[0].LowerLimit)
                 || (dataArgs.Value > InputChannels[0].UpperLimit))
-                    Console.WriteLine("Thermocouple: {5}: 0x{0:x2}{1:x2}{2:x2}{3:x2} = {4}", data[0], data[1], data[2], data[3], dataArgs.Value, dataArgs.Time);
+                    Console.WriteLine("Thermocouple: {5}: 0x{0:x2}{1:x2}{2:x2}{3:x2} = {4}", data[i], data[i + 1], data[i + 2], data[i + 3], dataArgs.Value, dataArgs.Time);
                 OnDataReceived(dataArgs);
             }
         }
@@ -344,7 +344,8 @@ namespace ralviVo.Hardware
                 // (int)Type.
                 fTypeControl.Items.AddRange(new Object[] { "B", "E", "J", "K", "N", "R", "S", "T", "mV" });
 				fTypeControl.MaxDropDownItems = 10;
-				fTypeControl.SelectedIndex = (int)Type;
+				if ((int)Type < fTypeControl.Items.Count)
+					fTypeControl.SelectedIndex = (int)Type;
                 fTypeControl.SelectionChangeCommitted += comboBoxType_SelectionChangeCommitted;
                 fTypeControl.SelectedIndexChanged += comboBoxType_SelectedIndexChanged;
                 panel.Controls.Add(fTypeControl);
