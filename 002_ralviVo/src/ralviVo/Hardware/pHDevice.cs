@@ -427,26 +427,27 @@ namespace ralviVo.Hardware
             DataReceivedEventArgs args = new DataReceivedEventArgs();
             args.Chan = 0;
             // Each sample is 8 bytes: a float at offset 0 (scaled value) and a float at offset 4
-            // (volts). The offsets are fixed, so every pass reads the first 8 bytes of the buffer.
+            // (volts). The offsets are relative to each sample, so every pass reads the next 8 bytes of the buffer.
             for (int i = data.Length; i >= 8; i -= 8)
             {
+                int o = data.Length - i;
                 args.Time = TimeSpan.FromSeconds(fLines / fRate);
                 fLines++;
                 if (fRaw_mV)
                 {
                     // Raw mode takes the volt float and reports mV, e.g. 0.25 V -> 250 mV.
-                    args.Value = BitConverter.ToSingle(data, 4) * 1000;
+                    args.Value = BitConverter.ToSingle(data, o + 4) * 1000;
                 }
                 else
                 {
-                    args.Value = BitConverter.ToSingle(data, 0) * fMult;
+                    args.Value = BitConverter.ToSingle(data, o) * fMult;
                 }
                 // Out-of-range samples are still reported; they are only logged as hex and decoded
                 // floats.
                 if (args.Value < InputChannels[0].LowerLimit || args.Value > InputChannels[0].UpperLimit)
                 {
-                    Console.Write("pH: {5}: 0x{0:x2}{1:x2}{2:x2}{3:x2} = {4}", data[0], data[1], data[2], data[3], BitConverter.ToSingle(data, 0), args.Time);
-                    Console.WriteLine(", 0x{0:x2}{1:x2}{2:x2}{3:x2} = {4} V", data[4], data[5], data[6], data[7], BitConverter.ToSingle(data, 4));
+                    Console.Write("pH: {5}: 0x{0:x2}{1:x2}{2:x2}{3:x2} = {4}", data[o], data[o + 1], data[o + 2], data[o + 3], BitConverter.ToSingle(data, o), args.Time);
+                    Console.WriteLine(", 0x{0:x2}{1:x2}{2:x2}{3:x2} = {4} V", data[o + 4], data[o + 5], data[o + 6], data[o + 7], BitConverter.ToSingle(data, o + 4));
                 }
                 OnDataReceived(args);
             }
