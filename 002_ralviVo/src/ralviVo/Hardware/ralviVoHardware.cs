@@ -358,21 +358,27 @@ namespace ralviVo.Hardware
             // mPortsToScan, which must later be balanced by a reply or a timeout.
             if (port.ComPort != null)
             {
+                bool reopened = false;
                 if (!port.ComPort.IsOpen)
                 {
                     port.ComPort = OpenPort(port.ComPort.PortName);
+                    reopened = true;
                 }
 
                 if (port.ComPort.IsOpen)
                 {
                     port.State = ralviVoPortState.Open;
-                    // Handlers are attached only when the timer is first created, so a retry does
-                    // not subscribe DataReceived a second time.
-                    if (port.Timer == null)
+                    // Handlers are attached when the timer is first created or when a new serial
+                    // port object was opened, so a retry on the same object does not subscribe
+                    // DataReceived a second time.
+                    if (port.Timer == null || reopened)
                     {
                         // The timer is created disarmed, with -1 and -1. It is expected to be
                         // armed elsewhere, and timer_Tick only ever disarms it.
-                        port.Timer = new System.Threading.Timer(timer_Tick, port, -1, -1);
+                        if (port.Timer == null)
+                        {
+                            port.Timer = new System.Threading.Timer(timer_Tick, port, -1, -1);
+                        }
 
                         PodVuSerial.MonoDataReceived.Add(port.ComPort, new SerialDataReceivedEventHandler(port_DataReceived));
                         port.ComPort.ErrorReceived += new SerialErrorReceivedEventHandler(port_ErrorReceived);
@@ -965,9 +971,10 @@ namespace ralviVo.Hardware
                     port.State = ralviVoPortState.Connected;
                     ralviVoDevice dev = new pHDevice(this, port);
                     // When the device list is full, the port stays Connected but has no device,
-                    // and the method returns before the scan count is lowered.
+                    // and the method lowers the scan count and returns.
                     if (!AddDeviceX(dev))
                     {
+                        PortScanned();
                         return;
                     }
 
@@ -981,6 +988,7 @@ namespace ralviVo.Hardware
                     ralviVoDevice dev = new QuadpHDevice(this, port);
                     if (!AddDeviceX(dev))
                     {
+                        PortScanned();
                         return;
                     }
 
@@ -992,6 +1000,7 @@ namespace ralviVo.Hardware
                     ralviVoDevice dev = new Conductivity(this, port);
                     if (!AddDeviceX(dev))
                     {
+                        PortScanned();
                         return;
                     }
 
@@ -1003,6 +1012,7 @@ namespace ralviVo.Hardware
                     ralviVoDevice dev = new Thermocouple(this, port);
                     if (!AddDeviceX(dev))
                     {
+                        PortScanned();
                         return;
                     }
 
@@ -1016,6 +1026,7 @@ namespace ralviVo.Hardware
                     ralviVoDevice dev = new Biosensor(this, port,deviceType);
                     if (!AddDeviceX(dev))
                     {
+                        PortScanned();
                         return;
                     }
 
@@ -1028,7 +1039,7 @@ namespace ralviVo.Hardware
                     ralviVoDevice dev = new RTDThermistor(this, port, ralviVoDevice.DeviceModeE.NotSelected);
                     if (!AddDeviceX(dev))
                     {
-
+                        PortScanned();
                         return;
                     }
 
@@ -1159,23 +1170,29 @@ namespace ralviVo.Hardware
                 }
                 // The guard stops the count going negative. ScanStopped fires when the last
                 // outstanding port has answered.
-                if (0 < mPortsToScan)
-                {
-                    mPortsToScan--;
-                    if (mPortsToScan == 0)
-                    {
-                        if (ScanStopped != null)
-                        {
-                            ScanStopped(this, EventArgs.Empty);
-                        }
-                    }
-                }
+                PortScanned();
             } // "version"
             else
             {
                 // Any other text received before the port is connected is only logged.
                 Console.WriteLine("port_DataReceived: '{0}' received for port {1} - {2}",
                     data.Replace("\r", "\\r").Replace("\n", "\\n"), port.Name, port.State);
+            }
+        }
+
+        // lowers the scan count for a port that has answered, raising ScanStopped at zero
+        private void PortScanned()
+        {
+            if (0 < mPortsToScan)
+            {
+                mPortsToScan--;
+                if (mPortsToScan == 0)
+                {
+                    if (ScanStopped != null)
+                    {
+                        ScanStopped(this, EventArgs.Empty);
+                    }
+                }
             }
         }
 
