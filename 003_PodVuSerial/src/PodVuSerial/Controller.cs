@@ -12,10 +12,10 @@ namespace PodVuSerial
     public class Controller
     {
         /// <summary>
-        /// Static, so a reply signalled for one controller can wake a waiter on another. This
-        /// matters when SetUpComPort replaces the controller.
+        /// Per controller, so a reply signalled for one controller cannot wake a waiter on another.
+        /// This matters when SetUpComPort replaces the controller.
         /// </summary>
-        static EventWaitHandle mResultsReady = new AutoResetEvent(false);
+        EventWaitHandle mResultsReady = new AutoResetEvent(false);
         EventWaitHandle mCommandEvent = new AutoResetEvent(false);//start of with OFF, anounces that a command has been set
         readonly object _object = new object();
         /// <summary>
@@ -169,6 +169,7 @@ namespace PodVuSerial
                     comandAtStart = newCommand.SetCommand();
                 }
 
+                mResultsReady.Reset();
                 SendSignal_CommandSet2Send(comandAtStart);
 
                 // Commands without reply lines do not wait. The short sleep lets the writer send
