@@ -52,10 +52,13 @@ namespace PodVuSerial
         protected static readonly object _BufferLocker = new object();
         public BufferLogger()
         {
-            BufferString = null;
+            lock (_BufferLocker)
+            {
+                if (BufferString != null) BufferString.Clear();
+            }
         }
         /// <summary>
-        /// All loggers share this buffer. Constructing any BufferLogger resets it to null and drops
+        /// All loggers share this buffer. Constructing any BufferLogger empties it and drops
         /// whatever it held.
         /// </summary>
         public static System.Text.StringBuilder BufferString { get; set; }
