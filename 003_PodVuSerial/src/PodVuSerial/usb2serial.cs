@@ -480,6 +480,7 @@ namespace PodVuSerial
                                 allparts.Add(lineStr);
                             }
                         }
+                        CleanUpData(ref allparts);
                     }
                 }
                 catch (System.InvalidOperationException)
@@ -500,8 +501,7 @@ namespace PodVuSerial
             {
                 UdpSender.SendMessage(allparts[i] + "\n");
             }
-            // Filtering happens after count is reached, so warnings count toward it. For count 2
-            // with replies "Warning x" and "V 1.0", one line is left and SetResult is skipped.
+            // Warnings are already filtered while reading, so they do not count toward count.
             CleanUpData(ref allparts);
             if (allparts.Count >= count)
             {
