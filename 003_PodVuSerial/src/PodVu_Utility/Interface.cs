@@ -281,12 +281,15 @@ namespace PodVu_Utility
         public override void DisConnectUSB()
         {
             // Turns the prompt back on before disconnecting, which undoes SetUpComPort. This runs
-            // outside mSerialBlocker.
-            ver = new PodVuSerial.Prompt(true);//turn the prompt back on
-            controller.SetCommand(ref ver, out mCommandsWorking);
-            System.Threading.Thread.Sleep(50);
+            // inside mSerialBlocker.
+            lock (mSerialBlocker)
+            {
+                ver = new PodVuSerial.Prompt(true);//turn the prompt back on
+                controller.SetCommand(ref ver, out mCommandsWorking);
+                System.Threading.Thread.Sleep(50);
 
-            controller.Disconnect();
+                controller.Disconnect();
+            }
         }
 
         public bool TurnBufferOn(bool buffOn)
