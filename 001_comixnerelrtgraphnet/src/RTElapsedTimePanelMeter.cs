@@ -46,9 +46,11 @@ namespace com.ixnerel.rtgraphnet {
     /// </summary>
     /// <param name="source">object to be copied from</param>
     public void Copy(RTElapsedTimePanelMeter source) {
-      // A null source leaves this object unchanged. Only the base-class state is copied; the
-      // elapsed-time template is not.
-      if (source != null) base.Copy(source);
+      // A null source leaves this object unchanged. The elapsed-time template is cloned.
+      if (source != null) {
+        base.Copy(source);
+        elapsedTimeTemplate = (ElapsedTimeLabel)source.elapsedTimeTemplate.Clone();
+      }
     }
 
     /// <summary>
