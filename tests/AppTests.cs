@@ -169,6 +169,64 @@ namespace US2B.Tests
                 control("ButtonApply1").Select();
                 ((Button)control("ButtonApply1")).PerformClick();
                 Assert.Equal("set k 1.5", port.Sent.Last());
+
+                // a calibration solution instead of the constant keeps Apply on; raw turns it off
+                ((TextBox)control("textBox2")).Text = "5";
+                Assert.True(control("ButtonApply1").Enabled);
+                ((RadioButton)control("rawConductivityRadioButton")).Checked = true;
+                Assert.False(control("ButtonApply1").Enabled);
+                Assert.Null(dialog.AcceptButton);
+            }
+        }
+
+        /// <summary>
+        /// The range goes out with a point whatever the culture, and the limits follow k as soon
+        /// as k arrives, before the TDS factor has been read.
+        /// </summary>
+        [Fact]
+        public void ConductivityRangeGoesOutWithAPointAndItsLimitsFollowK()
+        {
+            var port = new RecordingPort();
+            var device = new Conductivity(Hardware(new Form()), port);
+            ralviVoChannel chan = device.InputChannels[0];
+            device.ProcessData("epu357 range 20 mS\r\n");
+            device.ProcessData("epu357 k set to 2\r\n");
+            Assert.Equal(40, chan.UpperLimit);
+
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                device.SetGain(chan, 0.2);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal("set range 0.2 auto", port.Sent.Last());
+        }
+
+        /// <summary>
+        /// A thermocouple module in IPC mode, which its type box does not list, before and after
+        /// the box is made.
+        /// </summary>
+        [Fact]
+        public void ThermocoupleTypeBoxShowsTheModesItListsAndLeavesIPCOut()
+        {
+            var device = new Thermocouple(Hardware(new Form()), new RecordingPort());
+            using (var form = new Form())
+            {
+                var panel = new FlowLayoutPanel { Width = 200 };
+                form.Controls.Add(panel);
+                form.Show();
+                device.ProcessData("epu356 mode IPC\r\n");
+                device.AddCommands(device.InputChannels[0], panel);
+                ComboBox type = panel.Controls.OfType<ComboBox>().Single(c => c.Items.Contains("K"));
+                device.ProcessData("epu356 mode K\r\n");
+                Assert.Equal("K", type.SelectedItem);
+                device.ProcessData("epu356 mode IPC\r\n");
+                Assert.Equal(ThermocoupleType.IPCType, device.Type);
+                Assert.Equal("K", type.SelectedItem);
             }
         }
 

@@ -61,6 +61,7 @@ namespace US2B.Tests
             int truncations = 0;
             pv.RTProcessVarUpdateEventHandler += (s, e) => updates.Add(e.CurrentValue);
             pv.RTDatasetTruncateEventHandler += (s, e) => truncations++;
+            Assert.Equal(0, pv.GetHistoryValue(0));   // no point yet
 
             for (int i = 1; i <= 5; i++)
                 pv.SetCurrentValue(i * 1000.0, i * 10.0);
@@ -71,6 +72,11 @@ namespace US2B.Tests
             Assert.Equal(new[] { 50.0, 40, 30 }, Enumerable.Range(0, 3).Select(pv.GetHistoryValue));
             Assert.Equal(5000, pv.TimeStamp);
             Assert.Equal(40, pv.PrevCurrentValue);
+
+            // a bar indicator cloned from one bound to this variable shows the same value
+            var bar = new RTBarIndicator(new CartesianCoordinates(0, 0, 1, 100), pv, 0.5, 0,
+                new ChartAttribute(Color.Green, 1, DashStyle.Solid, Color.Green), 1, RTPlot.VBAR);
+            Assert.Equal(50, ((RTBarIndicator)bar.Clone()).GetCurrentProcessValue());
         }
 
         [Fact]

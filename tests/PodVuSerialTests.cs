@@ -5,6 +5,7 @@ using Xunit;
 
 namespace US2B.Tests
 {
+    [Collection("Instrument")]
     public class PodVuSerialTests
     {
         static SerialCommands Reply(SerialCommands c, params string[] lines)
@@ -77,6 +78,18 @@ namespace US2B.Tests
             string first = log.GetBuffer();
             Assert.Equal("abc" + System.Environment.NewLine, first);
             Assert.Equal(first.Substring(first.Length - 1), log.GetBuffer());
+            // another logger (each serial thread is one) empties the shared buffer
+            new BufferLogger();
+            log.AddToBuffer("d");
+            Assert.Equal("d" + System.Environment.NewLine, log.GetBuffer());
+        }
+
+        [Fact]
+        public void AReplySignalledOnOneControllerDoesNotWakeAnother()
+        {
+            var late = new Controller();
+            late.SendSignal_ResultsReady("version");
+            Assert.False(new Controller().Wait_ForResults(System.TimeSpan.FromMilliseconds(100), "version"));
         }
     }
 }
