@@ -35,7 +35,7 @@ namespace com.ixnerel.rtgraphnet
 
             // The elapsed-time coordinate system must exist first. The bounds built below are
             // copied into it, and InitDefaults then binds every chart element to it.
-            InitCoordinateSystem(1);
+            InitCoordinateSystem(CoordinateScaleType.ELAPSEDTIME);
             timeBaseMultiplier = CalcTimeBaseMutliplier(graphTimeBase);
             CartesianCoordinates newcoord = new CartesianCoordinates(0.0, axisoffset, initialTimeSpanSeconds * timeBaseMultiplier, timespan);
             // A clone is assigned so the new coordinates hold their own frame object rather than
@@ -99,7 +99,7 @@ namespace com.ixnerel.rtgraphnet
             // plain linear coordinates.
             graphTimeBase = ChartObj.MILLISECOND;
             timeBaseMultiplier = CalcTimeBaseMutliplier(graphTimeBase);
-            InitCoordinateSystem(0);
+            InitCoordinateSystem(CoordinateScaleType.CARTESIAN);
             this.coordinateSystem.SetCoordinateBounds(minx * timeBaseMultiplier, miny, maxx * timeBaseMultiplier, maxy);
 
             InitDefaults();
@@ -113,7 +113,7 @@ namespace com.ixnerel.rtgraphnet
             timeBaseMultiplier = CalcTimeBaseMutliplier(graphTimeBase);
 
             // Elapsed-time coordinates, with the bounds taken from TotalMilliseconds.
-            InitCoordinateSystem(1);
+            InitCoordinateSystem(CoordinateScaleType.ELAPSEDTIME);
             this.coordinateSystem.SetCoordinateBounds(minx.TotalMilliseconds, miny, maxx.TotalMilliseconds, maxy);
 
             InitDefaults();
@@ -140,7 +140,7 @@ namespace com.ixnerel.rtgraphnet
 
             // This must come before the cast below, because only scale type 2 creates
             // TimeCoordinates.
-            InitCoordinateSystem(2);
+            InitCoordinateSystem(CoordinateScaleType.TIME);
             graphTimeBase = ChartObj.MILLISECOND;
             timeBaseMultiplier = CalcTimeBaseMutliplier(graphTimeBase);
             ((TimeCoordinates)this.coordinateSystem).SetTimeCoordinateBounds(t1, miny, t2, maxy);
@@ -154,7 +154,7 @@ namespace com.ixnerel.rtgraphnet
         {
             // This must come before the cast below, because only scale type 2 creates
             // TimeCoordinates.
-            InitCoordinateSystem(2);
+            InitCoordinateSystem(CoordinateScaleType.TIME);
             graphTimeBase = ChartObj.MILLISECOND;
             timeBaseMultiplier = CalcTimeBaseMutliplier(graphTimeBase);
             ((TimeCoordinates)this.coordinateSystem).SetTimeCoordinateBounds(minx, miny, maxx, maxy);
@@ -167,7 +167,7 @@ namespace com.ixnerel.rtgraphnet
         public RTAutoScrollGraph(double minx, double miny, double maxx, double maxy)
         {
             InitializeComponent();
-            InitRTAutoScrollGraph(minx, miny, maxx, maxy, 0);
+            InitRTAutoScrollGraph(minx, miny, maxx, maxy, CoordinateScaleType.CARTESIAN);
         }
         /// <summary>
         /// Same as RTAutoScrollGraph(double minx, double miny, double maxx, double maxy), except for the minx and maxx arguments are of type TimeSpan 
@@ -239,7 +239,7 @@ namespace com.ixnerel.rtgraphnet
 
                 xAxisLab = xAxis.GetCompatibleAxisLabels();
                 // decide if the xaxis labels should be elapsed time
-                if (xScaleType == 1)
+                if (xScaleType == CoordinateScaleType.ELAPSEDTIME)
                 {
                     // Elapsed-time labels replace the compatible labels only for scale type 1. The
                     // assignment above still runs, so types 0 and 2 keep the labels that match
@@ -250,7 +250,7 @@ namespace com.ixnerel.rtgraphnet
                 xAxisLab.ChartObjScale = this.coordinateSystem;
                 xAxisLab2 = xAxis2.GetCompatibleAxisLabels();
                 // decide if the xaxis labels should be elapsed time
-                if (xScaleType == 1)
+                if (xScaleType == CoordinateScaleType.ELAPSEDTIME)
                 {
                     xAxisLab2 = new ElapsedTimeAxisLabels(this.xAxis2);
                 }
@@ -1152,13 +1152,13 @@ namespace com.ixnerel.rtgraphnet
             xScaleType = coords;
             switch (coords)
             {
-                case 0:
+                case CoordinateScaleType.CARTESIAN:
                     coordinateSystem = new CartesianCoordinates(ChartObj.LINEAR_SCALE, ChartObj.LINEAR_SCALE);
                     break;
-                case 1:
+                case CoordinateScaleType.ELAPSEDTIME:
                     coordinateSystem = new ElapsedTimeCoordinates(ChartObj.ELAPSED_TIME_SCALE, ChartObj.LINEAR_SCALE);
                     break;
-                case 2:
+                case CoordinateScaleType.TIME:
                     coordinateSystem = new TimeCoordinates(ChartObj.TIME_SCALE, ChartObj.LINEAR_SCALE);
                     break;
                 default:
@@ -1395,7 +1395,7 @@ namespace com.ixnerel.rtgraphnet
             double curtime = ((tnow.Ticks - startTime.Ticks) / 10000.0); //milliseconds
             // Calendar coordinates (scale type 2) plot against absolute calendar milliseconds, not
             // the elapsed offset from startTime.
-            if (xScaleType == 2)
+            if (xScaleType == CoordinateScaleType.TIME)
                 curtime = cc.GetCalendarMsecs();
 
             // The interval is the gap since the previous update. On the first update lastTime is
@@ -1430,7 +1430,7 @@ namespace com.ixnerel.rtgraphnet
             // Get wall time
             DateTime tnow = DateTime.Now;
             double curtime = ((tnow.Ticks - startTime.Ticks) / 10000.0); //milliseconds
-            if (xScaleType == 2)
+            if (xScaleType == CoordinateScaleType.TIME)
                 curtime = new ChartCalendar(tnow).GetCalendarMsecs();
 
             sampleInterval = curtime - lastTime;
