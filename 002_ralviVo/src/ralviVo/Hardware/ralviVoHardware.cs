@@ -172,7 +172,7 @@ namespace ralviVo.Hardware
             if (LookSerial)
             {
                 // the list of valid ports is based on the serial number of the device
-                // (by virtue of the FTDI driver) both the EPU542 and the Pod/pH
+                // (by virtue of the FTDI driver) both the EPU452 and the Pod/pH
                 // use the FTDI driver. Different versions of Windows may fail to
                 // assign a sequential set of port names.
                 // We'll loop through the list of ports and gather a list of ports that have
@@ -458,9 +458,9 @@ namespace ralviVo.Hardware
         }
 
         // Called for new Port
-        private void NewComPort(string s, int k, bool isEPU542 = false, bool isPipe = false)
+        private void NewComPort(string s, int k, bool isEPU452 = false, bool isPipe = false)
         {
-            if (isEPU542)
+            if (isEPU452)
             {
                 // A four-channel port is not opened here. A made-up version reply sends it
                 // straight into the EPU452 branch of processString, which talks to the unit
@@ -847,7 +847,7 @@ namespace ralviVo.Hardware
             catch (InvalidOperationException e2)
             {
                 // port closed before received?
-                //  eg BT disconnects, EPU542 shut off
+                //  eg BT disconnects, EPU452 shut off
                 Console.WriteLine("port_DataReceived: InvalidOperationException for port {0}: {1}", port.Name, e2);
                 // If the port is closed during a read, it is marked Closed and its device is
                 // removed.
