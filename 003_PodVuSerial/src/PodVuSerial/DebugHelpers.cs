@@ -118,11 +118,11 @@ namespace PodVuSerial
     /// Passes every call straight to its SerialPort. The settings are write-only and are applied
     /// before Open.
     /// </summary>
-    class SeiralPortCommands : PortCommands
+    class SerialPortCommands : PortCommands
     {
         protected System.IO.Ports.SerialPort mEcorderSerial;
 
-        public SeiralPortCommands()
+        public SerialPortCommands()
         {
             this.mEcorderSerial = new System.IO.Ports.SerialPort();
         }
@@ -221,7 +221,7 @@ namespace PodVuSerial
     }
 
     /// <summary>
-    /// Same forwarding as SeiralPortCommands, and it is also backed by a SerialPort.
+    /// Same forwarding as SerialPortCommands, and it is also backed by a SerialPort.
     /// </summary>
     class PipeCommands : PortCommands
     {

@@ -184,7 +184,7 @@ namespace PodVuSerial
 
 			// A new wrapper is created on every call, with 115200 baud, no parity, one stop bit
 			// and 8 data bits applied before Open.
-			mEcorderSerial = new SeiralPortCommands();
+			mEcorderSerial = new SerialPortCommands();
 			mEcorderSerial.BaudRate = 115200;
 			mEcorderSerial.Parity = System.IO.Ports.Parity.None;
 			mEcorderSerial.StopBits = System.IO.Ports.StopBits.One;
