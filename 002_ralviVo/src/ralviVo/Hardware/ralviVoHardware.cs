@@ -127,30 +127,29 @@ namespace ralviVo.Hardware
         // should be used as part of the filter.
         public static string[] GetPortNames()
         {
-            List<string> namesA = new List<string>();
+            List<string> names = new List<string>();
             Microsoft.Win32.RegistryKey rootKey = Microsoft.Win32.Registry.LocalMachine;
             // Returns an empty array when the key is missing. The registry keeps entries for
             // unplugged devices, and this method does not filter them out.
-            Microsoft.Win32.RegistryKey sss = rootKey.OpenSubKey(@"SYSTEM\CurrentControlSet\services\usbser\Enum");
-            if (sss != null)
+            Microsoft.Win32.RegistryKey enumKey = rootKey.OpenSubKey(@"SYSTEM\CurrentControlSet\services\usbser\Enum");
+            if (enumKey != null)
             {
                 // Assumes "Count" exists and holds a DWORD. If it is missing, the unboxing cast
                 // throws.
-                int count = (int)sss.GetValue("Count");
+                int count = (int)enumKey.GetValue("Count");
                 for (int i = 0; i < count; i++)
                 {
-                    string driverA = sss.GetValue(i.ToString(System.Globalization.CultureInfo.InvariantCulture)) as string;
-                    Microsoft.Win32.RegistryKey RootKey2 = Microsoft.Win32.Registry.LocalMachine;
-                    Microsoft.Win32.RegistryKey sss2 = RootKey2.OpenSubKey(@"SYSTEM\CurrentControlSet\Enum\" + driverA + @"\Device Parameters");
-                    if (sss2 != null)
+                    string driver = enumKey.GetValue(i.ToString(System.Globalization.CultureInfo.InvariantCulture)) as string;
+                    Microsoft.Win32.RegistryKey parametersKey = rootKey.OpenSubKey(@"SYSTEM\CurrentControlSet\Enum\" + driver + @"\Device Parameters");
+                    if (parametersKey != null)
                     {
-                        string portNameA = sss2.GetValue("PortName") as string;
+                        string portName = parametersKey.GetValue("PortName") as string;
                         // A null PortName is added to the list unchanged when the value is absent.
-                        namesA.Add(portNameA);
+                        names.Add(portName);
                     }
                 }
             }
-            return namesA.ToArray();
+            return names.ToArray();
         }
 
         // const string
