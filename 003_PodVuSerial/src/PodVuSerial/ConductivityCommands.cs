@@ -60,14 +60,11 @@ namespace PodVuSerial
 
     public class Conductivity_Calc_TDS : PodVuCommandsChannel
     {
-        float mK;
-        /// <summary>
-        /// The value is kept in a field named mK but sent as the tds argument.
-        /// </summary>
+        float mTds;
         public Conductivity_Calc_TDS(int channel, float tds) : base(channel)
         {
             mResultArgument = 3;
-            mK = tds;
+            mTds = tds;
             mCommand = "tds";
             // mLineCount2 of 2 means one reply line.
             mLineCount2 = 2; 
@@ -76,7 +73,7 @@ namespace PodVuSerial
 
         public override string GetNewState()
         {
-            return mK.ToString(cultureInfo);
+            return mTds.ToString(cultureInfo);
         }
     }
 
