@@ -143,10 +143,10 @@ namespace US2BApplication.Forms.LargerDisplay
                 // Only the name and style of the passed font are used; the size is chosen by the
                 // search between 1 and kMaxLabelFontSize.
                 Font baseFont = new Font("Arial", labelRect.Height, GraphicsUnit.Pixel);
-                Font labelFont = GetAdjustedFont(g2, ChanNumberStrings, baseFont, labelRect.Size, kMaxLabelFontSize, 1, out int ignoreW, true);
+                Font labelFont = GetAdjustedFont(g2, ChanNumberStrings, baseFont, labelRect.Size, kMaxLabelFontSize, 1, out int labelWidth, true);
                 // The label strip shrinks to the widest channel number, so the value column starts
                 // right after the numbers.
-                labelRect.Width = ignoreW;
+                labelRect.Width = labelWidth;
 
                 int right = basicCell.Right;
                 int col2left = labelRect.Right;

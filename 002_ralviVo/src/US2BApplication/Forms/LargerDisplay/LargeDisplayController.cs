@@ -19,7 +19,7 @@ namespace US2BApplication.Forms.LargerDisplay
         bool mMontior;
         bool mHasSomeThingChaned = true;
         private DVM DVMWindow = null;
-        private Timer timer1Demo;
+        private Timer redrawTimer;
         PodVuMainForm mParent;
         public LargeDisplayController(PodVuMainForm parent)
         {
@@ -109,7 +109,7 @@ namespace US2BApplication.Forms.LargerDisplay
         {
             if (DVMWindow != null)
             {
-                timer1Demo.Stop();
+                redrawTimer.Stop();
                 DVMWindow.Close();
             }
         }
@@ -120,13 +120,13 @@ namespace US2BApplication.Forms.LargerDisplay
             // the display.
             if (DVMWindow != null)
             {
-                timer1Demo.Stop();
+                redrawTimer.Stop();
                 DVMWindow.Close();
                 return;
             }
-            timer1Demo = new Timer();
-            timer1Demo.Interval = 200;
-            timer1Demo.Tick += new EventHandler(this.timer1_TickDemo);
+            redrawTimer = new Timer();
+            redrawTimer.Interval = 200;
+            redrawTimer.Tick += new EventHandler(this.redrawTimer_Tick);
             Chans.Clear();
             for (int i = 1; i <= channelCount; i++)
             {
@@ -139,7 +139,7 @@ namespace US2BApplication.Forms.LargerDisplay
             DVMWindow.FormClosed += new FormClosedEventHandler(DVMClosed);
             // This draws once straight away, because mHasSomeThingChaned was set above.
             UpdateValues();
-            timer1Demo.Start();
+            redrawTimer.Start();
         }
         public void UpdateDisplay(int channelCount)
         {
@@ -148,7 +148,7 @@ namespace US2BApplication.Forms.LargerDisplay
                 return;
             // The timer is paused while Chans is rebuilt, so a tick cannot redraw a half-filled
             // list.
-            timer1Demo.Stop();
+            redrawTimer.Stop();
             Chans.Clear();
             for (int i = 1; i <= channelCount; i++)
             {
@@ -156,7 +156,7 @@ namespace US2BApplication.Forms.LargerDisplay
             }
             DVMWindow.UpdateChans(Chans);
             UpdateValues();
-            timer1Demo.Start();
+            redrawTimer.Start();
         }
         private void UpdateValues()
         {
@@ -168,7 +168,7 @@ namespace US2BApplication.Forms.LargerDisplay
             DVMWindow.ValuesUpdated();
             mHasSomeThingChaned = false;
         }
-        private void timer1_TickDemo(object sender, EventArgs e)
+        private void redrawTimer_Tick(object sender, EventArgs e)
         {
             UpdateValues();
         }
