@@ -93,7 +93,7 @@ namespace PodVu_Utility
         /// Shared scratch slot passed by ref. The controller may replace it, so it is only touched
         /// inside the lock.
         /// </summary>
-        private PodVuSerial.SerialCommands ver;
+        private PodVuSerial.SerialCommands mCommand;
         private PodVuSerial.Controller controller;
         bool mShowAlertOnError = false;
         bool mCurrentlyShowingAlert = false;
@@ -138,8 +138,8 @@ namespace PodVu_Utility
             double logresults;
             lock (mSerialBlocker)
             {
-                ver = new PodVuSerial.Version();
-                logresults = controller.GetCommand(ref ver, out mCommandsWorking).ProcessReplyDouble();
+                mCommand = new PodVuSerial.Version();
+                logresults = controller.GetCommand(ref mCommand, out mCommandsWorking).ProcessReplyDouble();
             }
             return logresults;
         }
@@ -148,10 +148,10 @@ namespace PodVu_Utility
             string results;
             lock (mSerialBlocker)
             {
-                ver = new PodVuSerial.Serial();
+                mCommand = new PodVuSerial.Serial();
                 // On timeout the reply list may be empty, so only the first line is used and only
                 // when it exists. An empty result means no serial.
-                List<string> data = controller.GetCommand(ref ver, out mCommandsWorking).GetRawString();
+                List<string> data = controller.GetCommand(ref mCommand, out mCommandsWorking).GetRawString();
                 string msg = "";
 
                 try
@@ -176,8 +176,8 @@ namespace PodVu_Utility
             string logresults;
             lock (mSerialBlocker)
             {
-                ver = new PodVuSerial.DeviceName();
-                logresults = controller.GetCommand(ref ver, out mCommandsWorking).ProcessReplyString();
+                mCommand = new PodVuSerial.DeviceName();
+                logresults = controller.GetCommand(ref mCommand, out mCommandsWorking).ProcessReplyString();
             }
             return logresults;
         }
@@ -199,15 +199,15 @@ namespace PodVu_Utility
                         // The debug lines go into the controller's log buffer. They are not sent
                         // to the device.
                         controller.AddToBuffer("DEBUG: clear buffer\n");
-                        ver = new PodVuSerial.ClearER_Buffer();
-                        controller.GetCommand(ref ver, out mCommandsWorking);
+                        mCommand = new PodVuSerial.ClearER_Buffer();
+                        controller.GetCommand(ref mCommand, out mCommandsWorking);
                         System.Threading.Thread.Sleep(50);
 
                         controller.AddToBuffer("DEBUG:Prompt false\n");
-                        ver = new PodVuSerial.Prompt(false);//turn the prompt off
+                        mCommand = new PodVuSerial.Prompt(false);//turn the prompt off
                         // Sent as a set command because no reply is expected once the prompt is
                         // off. The 50 ms pause gives the device time to apply it.
-                        controller.SetCommand(ref ver, out mCommandsWorking); //dont wait for a reply as we are turning off
+                        controller.SetCommand(ref mCommand, out mCommandsWorking); //dont wait for a reply as we are turning off
                         System.Threading.Thread.Sleep(50);
 
                         controller.AddToBuffer("DEBUG:Read ChanInfo\n");
@@ -284,8 +284,8 @@ namespace PodVu_Utility
             // inside mSerialBlocker.
             lock (mSerialBlocker)
             {
-                ver = new PodVuSerial.Prompt(true);//turn the prompt back on
-                controller.SetCommand(ref ver, out mCommandsWorking);
+                mCommand = new PodVuSerial.Prompt(true);//turn the prompt back on
+                controller.SetCommand(ref mCommand, out mCommandsWorking);
                 System.Threading.Thread.Sleep(50);
 
                 controller.Disconnect();
