@@ -42,7 +42,7 @@ namespace US2BApplication
             CacheManagerResults =  new CacheResults();
             ComPort             = comPort;
             SerialInterface     = new SerialInterface();
-            ((Interface)SerialInterface).DeviceSelected(sharedStruct);
+            SerialInterface.DeviceSelected(sharedStruct);
             WasAble2Load        = SerialInterface.SetUpComPort();
             if (WasAble2Load)
             {
@@ -70,7 +70,7 @@ namespace US2BApplication
         {
             if (SerialInterface != null && WasAble2Load)
             {
-                ((Interface)SerialInterface).DisConnectUSB();
+                SerialInterface.DisConnectUSB();
             }
             SerialInterface = null;
         }
@@ -133,7 +133,7 @@ namespace US2BApplication
 
         public string GetGain()
         {
-            float range = ((Interface)Epu452Manager.SerialInterface).RangeAtChannel((PodVu_Utility.ActionE.Get),Channel, 0);
+            float range = Epu452Manager.SerialInterface.RangeAtChannel((PodVu_Utility.ActionE.Get),Channel, 0);
             return "epu353 Gain " + ((range == 200) ? "10" : "1") + "\r";
         }
 
@@ -401,11 +401,11 @@ namespace US2BApplication
             {
                 Int32   size1          = 0;
                 var     boolcalsizepos = false;
-                List<string> calshow = ((Interface)Epu452Manager.SerialInterface).GetCalibrationPointsAtChannel(Channel, 3);
+                List<string> calshow = Epu452Manager.SerialInterface.GetCalibrationPointsAtChannel(Channel, 3);
                 if (calshow == null)
                 {
                     System.Threading.Thread.Sleep(100);
-                    calshow = ((Interface)Epu452Manager.SerialInterface).GetCalibrationPointsAtChannel(Channel, 3);
+                    calshow = Epu452Manager.SerialInterface.GetCalibrationPointsAtChannel(Channel, 3);
                 }
                 if(calshow == null)
                 {
@@ -433,7 +433,7 @@ namespace US2BApplication
                 { // exclude temperature
                     line = 2;
                 }
-                calshow = ((Interface)Epu452Manager.SerialInterface).GetCalibrationPointsAtChannel(Channel, line + size1 + 1);
+                calshow = Epu452Manager.SerialInterface.GetCalibrationPointsAtChannel(Channel, line + size1 + 1);
                 StringBuilder calcStemp = new StringBuilder("Header \r\n");
                 if (calshow == null)
                 {
@@ -456,8 +456,8 @@ namespace US2BApplication
                     if (!Epu452Manager.CacheManagerResults.CachedResults(counter, out record, out rawRecord))
                     {
                         // check cache first before talking to the hardware.
-                        record      = ((Interface)Epu452Manager.SerialInterface).GetSamples();
-                        rawRecord   = ((Interface)Epu452Manager.SerialInterface).GetRawSamples();
+                        record      = Epu452Manager.SerialInterface.GetSamples();
+                        rawRecord   = Epu452Manager.SerialInterface.GetRawSamples();
                         Epu452Manager.CacheManagerResults.AddData(counter, record, rawRecord);
 
                     }
@@ -573,12 +573,12 @@ namespace US2BApplication
                         vellaNoErrorMessages.Assert(false);
                         return;
                     }
-                    ((Interface)Epu452Manager.SerialInterface).RangeAtChannel(ActionE.Set, Channel, value);
+                    Epu452Manager.SerialInterface.RangeAtChannel(ActionE.Set, Channel, value);
                 }
             }
             else if (txtSend == "get range")
             {
-                float value = ((Interface)Epu452Manager.SerialInterface).RangeAtChannel(ActionE.Get, Channel, 0);
+                float value = Epu452Manager.SerialInterface.RangeAtChannel(ActionE.Get, Channel, 0);
                 if (CheckString(DeviceName, DeviceNames.EPU358))
                 {
                     Epu452Manager.GetChannel(Channel).ProcessData(
@@ -625,7 +625,7 @@ namespace US2BApplication
                     float value = 0.0f;
                     if(float.TryParse(splitted[2], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
                     {
-                        ((Interface)Epu452Manager.SerialInterface).RangeAtChannel(ActionE.Set, Channel, value);
+                        Epu452Manager.SerialInterface.RangeAtChannel(ActionE.Set, Channel, value);
                         return;
                     }
                     
@@ -638,7 +638,7 @@ namespace US2BApplication
             }
             else if (txtSend == "get dp")
             {
-                var decimalPlaces = ((Interface)Epu452Manager.SerialInterface).DecimalPlaces(ActionE.Get, Channel, "");
+                var decimalPlaces = Epu452Manager.SerialInterface.DecimalPlaces(ActionE.Get, Channel, "");
                 var splitted      = ChannelStrip(decimalPlaces, RemoveExtraStrings.None).Split(charSeparators, StringSplitOptions.RemoveEmptyEntries);
                 var rData = splitted[splitted.Length - 1];
                 var returnSStr = "get dp\r\nepu358 dp " + rData + "\r\nepu358";
@@ -653,7 +653,7 @@ namespace US2BApplication
                 var splitted = txtSend.Split(charSeparators, StringSplitOptions.RemoveEmptyEntries);
                 if (splitted.Length == 3)
                 {
-                    ((Interface)Epu452Manager.SerialInterface).DecimalPlaces(ActionE.Set, Channel, splitted[2]);
+                    Epu452Manager.SerialInterface.DecimalPlaces(ActionE.Set, Channel, splitted[2]);
                     SendString("get dp");    // the places the unit now uses, as a pod replies them
                 }
             }
@@ -662,7 +662,7 @@ namespace US2BApplication
                 var splitted = txtSend.Split(charSeparators, StringSplitOptions.RemoveEmptyEntries);
                 if (splitted.Length == 3)
                 {
-                    var rData = ((Interface)Epu452Manager.SerialInterface).DecimalPlaces(ActionE.Get, Channel, splitted[2]);
+                    var rData = Epu452Manager.SerialInterface.DecimalPlaces(ActionE.Get, Channel, splitted[2]);
                     Epu452Manager.GetChannel(Channel).ProcessData("EPU358 DP " + rData + "\r");
                 }
             }
@@ -671,7 +671,7 @@ namespace US2BApplication
                 var splitted = txtSend.Split(charSeparators, StringSplitOptions.RemoveEmptyEntries);
                 if (splitted.Length == 2)
                 {
-                    float value = ((Interface)Epu452Manager.SerialInterface).OffSet(ActionE.Get, Channel, 0);
+                    float value = Epu452Manager.SerialInterface.OffSet(ActionE.Get, Channel, 0);
                     Epu452Manager.GetChannel(Channel).ProcessData(
                         DeviceName + " Offset " + value.ToString() + " nA\r");
                 }
@@ -682,19 +682,19 @@ namespace US2BApplication
             }
             else if (txtSend.Contains("set offset auto"))
             {
-                ((Interface)Epu452Manager.SerialInterface).AutoOffSet(Channel);
+                Epu452Manager.SerialInterface.AutoOffSet(Channel);
 
             }
             else if (txtSend.Contains("set offset off"))
             {
-                ((Interface)Epu452Manager.SerialInterface).OffSetAutoOff(Channel);
+                Epu452Manager.SerialInterface.OffSetAutoOff(Channel);
             }
             else if (txtSend.Contains("get vex"))
             {
                 var splitted = txtSend.Split(charSeparators, StringSplitOptions.RemoveEmptyEntries);
                 if (splitted.Length == 2)
                 {
-                    float value = ((Interface)Epu452Manager.SerialInterface).Vex(ActionE.Get, Channel, 0.0f);
+                    float value = Epu452Manager.SerialInterface.Vex(ActionE.Get, Channel, 0.0f);
                     value /= 1000;
                     Epu452Manager.GetChannel(Channel).ProcessData(
                         DeviceName + " Vex " + value.ToString(CultureInfo.InvariantCulture) + " V\r");
@@ -714,7 +714,7 @@ namespace US2BApplication
                     value *= 1000;
                     if (isFloat)
                     {
-                        ((Interface)Epu452Manager.SerialInterface).Vex(ActionE.Set, Channel, value);
+                        Epu452Manager.SerialInterface.Vex(ActionE.Set, Channel, value);
                     }
                 }
             }
@@ -723,7 +723,7 @@ namespace US2BApplication
                 var splitted = txtSend.Split(charSeparators, StringSplitOptions.RemoveEmptyEntries);
                 if (splitted.Length == 2)
                 {
-                    string value = ((Interface)Epu452Manager.SerialInterface).Units(ActionE.Get, Channel, "");
+                    string value = Epu452Manager.SerialInterface.Units(ActionE.Get, Channel, "");
                     Epu452Manager.GetChannel(Channel).ProcessData(
                         "get units\r\n" + DeviceName + " Units " + value + "\r\n");
                 }
@@ -733,7 +733,7 @@ namespace US2BApplication
                 var splitted = txtSend.Split(charSeparators, StringSplitOptions.RemoveEmptyEntries);
                 if (splitted.Length == 2 || splitted.Length == 3)
                 {
-                    var value = ((Interface)Epu452Manager.SerialInterface).Units(ActionE.Set, Channel, (splitted.Length == 3) ? splitted[2] : "");
+                    var value = Epu452Manager.SerialInterface.Units(ActionE.Set, Channel, (splitted.Length == 3) ? splitted[2] : "");
                     Epu452Manager.GetChannel(Channel).ProcessData(DeviceName + " Units " + value + "\r");
                 }
             }
@@ -796,12 +796,12 @@ namespace US2BApplication
                     float val = 0.0f;
                     if(float.TryParse(value, out val))
                     {
-                        returnStr = ((Interface)Epu452Manager.SerialInterface).Conductivity_Calc_TDS(action, Channel, val);
+                        returnStr = Epu452Manager.SerialInterface.Conductivity_Calc_TDS(action, Channel, val);
                     }
                 }
                 else
                 {
-                    returnStr = ((Interface)Epu452Manager.SerialInterface).Conductivity_TDS(action, Channel, value);
+                    returnStr = Epu452Manager.SerialInterface.Conductivity_TDS(action, Channel, value);
                 }
             }
             else if (txtSend.Contains(Commands_k))
@@ -812,13 +812,13 @@ namespace US2BApplication
                     float val = 0.0f;
                     if(float.TryParse(value, out val))
                     {
-                        returnStr = ((Interface)Epu452Manager.SerialInterface).Conductivity_Calc_K(action, Channel, val);
+                        returnStr = Epu452Manager.SerialInterface.Conductivity_Calc_K(action, Channel, val);
                     }
 
                 }
                 else
                 {
-                    returnStr = ((Interface)Epu452Manager.SerialInterface).Conductivity_K(action, Channel, value);
+                    returnStr = Epu452Manager.SerialInterface.Conductivity_K(action, Channel, value);
                 }
             }
 

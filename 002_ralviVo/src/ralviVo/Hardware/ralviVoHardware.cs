@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using US2BApplication;
-using Interface = PodVu_Utility.Interface;
 
 namespace ralviVo.Hardware
 {
@@ -1064,7 +1063,7 @@ namespace ralviVo.Hardware
                         return;
                     }
                     epu452Dev.SerialNumber = epu452Dev.SerialInterface.Serial();
-                    SerialSharedNS.DeviceListC deviceList = ((Interface)epu452Dev.SerialInterface).GetDeviceList();
+                    SerialSharedNS.DeviceListC deviceList = epu452Dev.SerialInterface.GetDeviceList();
                     ralviVoDevice dev = null;
                     // for each of the 4 ports of an EPU452 we are possibly adding a device
                     for (int i = 1; i <= 4; i++)
