@@ -195,7 +195,7 @@ namespace PodVuSerial
 			{
 				mEcorderSerial.Open();
 				// Need to send a character to start communications
-				Char key = (char)('\x1B');
+				Char key = '\x1B';
 				mEcorderSerial.Write(key.ToString());
 				// Drops whatever the ESC produced, so the handler attached below starts with empty
 				// buffers.
@@ -472,7 +472,6 @@ namespace PodVuSerial
                             // ReadLine strips only the NewLine string. With NewLine "\n", "OK\r\n"
                             // reads as "OK\r" and becomes "OK" here.
                             lineStr = lineStr.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
-                            String[] result = lineStr.Split(' ');
                             // Lines of 0 or 1 characters are dropped and do not count toward
                             // count.
                             if (lineStr.Length > 1)

@@ -239,7 +239,7 @@ namespace ralviVo.Devices
                     }
                     catch
                     {
-                        Console.WriteLine("AllPorts: try-catch {0} ", (b.ToString()));        //This trap is fine, there could be bad entries or driver not installed
+                        Console.WriteLine("AllPorts: try-catch {0} ", b);        //This trap is fine, there could be bad entries or driver not installed
                     }
                 }
             }

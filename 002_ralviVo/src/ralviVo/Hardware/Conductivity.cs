@@ -242,7 +242,7 @@ namespace ralviVo.Hardware
 				{
 					// Replies can arrive off the UI thread, so the label is updated through
 					// Invoke.
-					fTDSControl.Invoke(new EventHandler((EventHandler)delegate {
+					fTDSControl.Invoke(new EventHandler(delegate {
 						fTDSControl.LinkVisited = kValue > 0 || tds > 0;
 						fTDSControl.Text = (kValue > 0 ? string.Format("k = {0}", kValue) : (tds > 0 ? string.Format("TDS factor = {0}", tds) : US2BApplication.PodLanguageSupport.GetString("Sensor_Calibrate", "Calibrate")));
 					}));
@@ -321,7 +321,7 @@ namespace ralviVo.Hardware
 				}
 				if (fTDSControl != null)
 				{
-					fTDSControl.Invoke(new EventHandler((EventHandler)delegate {
+					fTDSControl.Invoke(new EventHandler(delegate {
 						fTDSControl.LinkVisited = kValue > 0 || tds > 0;
 						fTDSControl.Text = (kValue > 0 ? string.Format("k = {0}", kValue) : (tds > 0 ? string.Format("TDS factor = {0}", tds) : US2BApplication.PodLanguageSupport.GetString("Sensor_Calibrate", "Calibrate")));
 					}));
