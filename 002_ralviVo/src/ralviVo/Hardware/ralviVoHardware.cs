@@ -1066,7 +1066,7 @@ namespace ralviVo.Hardware
                     SerialSharedNS.DeviceListC deviceList = epu452Dev.SerialInterface.GetDeviceList();
                     ralviVoDevice dev = null;
                     // for each of the 4 ports of an EPU452 we are possibly adding a device
-                    for (int i = 1; i <= 4; i++)
+                    for (int i = 1; i <= SerialSharedNS.DeviceListC.MaxChannels; i++)
                     {   // Serial number remains the same for all 4 but number of device changes
                         // Keys are made from the serial number, the unit count and the channel, 1
                         // to 4. Indices into CurrentDevices use ch, which runs 0 to 3.
@@ -1078,7 +1078,7 @@ namespace ralviVo.Hardware
                         {
                             string devName = deviceList.CurrentDevices[ch].DeviceName;
                             // Channel type is chosen from the name reported for the module.
-                            if (devName == "pH&ISE" || devName == "pH")
+                            if (devName == SerialSharedNS.DeviceListC.pH_Name || devName == SerialSharedNS.DeviceListC.pH_Name_old)
                             {
                                 dev = new US2BApplication.EPU452pHDevice(epu452Dev, i, this, port, key);
                                 epu452Dev.AddChannel(dev, i);
@@ -1093,7 +1093,7 @@ namespace ralviVo.Hardware
                                 // Feeding the gain reply to the device updates its display state.
                                 dev.ProcessData(r); // redraw button
                             }
-                            else if (devName == "Cond")
+                            else if (devName == SerialSharedNS.DeviceListC.Conductivity_Name)
                             {
                                 dev = new US2BApplication.EPU452ConductivityDevice(epu452Dev, i, this, port, key);
                                 epu452Dev.AddChannel(dev, i);
@@ -1104,9 +1104,9 @@ namespace ralviVo.Hardware
 
                                 dev.Port.SendString("get range", -1);
                             }
-                            else if (devName == "Therm" || deviceList.CurrentDevices[i - 1].DeviceName == "RTD")
+                            else if (devName == SerialSharedNS.DeviceListC.Thermistor_Name || devName == SerialSharedNS.DeviceListC.RTD_Name)
                             {
-                                bool RTDMode = (deviceList.CurrentDevices[ch].DeviceName == "RTD");
+                                bool RTDMode = (devName == SerialSharedNS.DeviceListC.RTD_Name);
                                 ralviVoDevice.DeviceModeE mode = (RTDMode) ? ralviVoDevice.DeviceModeE.RTDMode : ralviVoDevice.DeviceModeE.ThermistorMode;
                                 dev = new US2BApplication.EPU452RTDThermistorDevice(epu452Dev, i, this, port, mode, key);
                                 epu452Dev.AddChannel(dev, i);
@@ -1125,9 +1125,9 @@ namespace ralviVo.Hardware
                                     dev.ProcessData("EPU358 Mode therm\r");
                                 }
                             }
-                            else if (devName == "dO2" || devName == "Bio")
+                            else if (devName == SerialSharedNS.DeviceListC.DO2_Name || devName == SerialSharedNS.DeviceListC.Biosensor_Name)
                             {
-                                if (devName == "Bio")
+                                if (devName == SerialSharedNS.DeviceListC.Biosensor_Name)
                                 {
                                     dev = new US2BApplication.EPU452BiosensorDevice(epu452Dev, i, this, port, key);
                                 }
@@ -1143,7 +1143,7 @@ namespace ralviVo.Hardware
 
                                 dev.Port.SendString("get range", -1);
                             }
-                            else if (devName == "Volt" || devName == "mV")
+                            else if (devName == SerialSharedNS.DeviceListC.mV_Name || devName == SerialSharedNS.DeviceListC.mV_Name_old)
                             {
                                 dev = new US2BApplication.EPU452VoltmeterDeviceDevice(epu452Dev, i, this, port, key);
                                 epu452Dev.AddChannel(dev, i);
