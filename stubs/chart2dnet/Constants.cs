@@ -1,5 +1,5 @@
 // Stand-in for the maker's chart library (com.ixnerel.chart2dnet), written from its callers in rtgraphnet.
-// Constant holders and support statics. The values are listed and explained in notes/graph-constants.md.
+// Constant holders and support statics.
 using System;
 using System.Drawing;
 

@@ -9,7 +9,7 @@ namespace com.ixnerel.chart2dnet
 {
     public class ChartObj
     {
-        // Enable state (see notes/graph-constants.md): 1 draws, 0 hides, 2 lays out only.
+        // Enable state: 1 draws, 0 hides, 2 lays out only.
         public const int ENABLED = 1;
         public const int YES = 1;
         public const int NO = 0;
