@@ -465,14 +465,15 @@ namespace ralviVo.Hardware
             {
                 args.Time = TimeSpan.FromSeconds(fLines / fRate);
                 fLines++;
-                args.Value = BitConverter.ToSingle(data, data.Length - n);
+                int o = data.Length - n;
+                args.Value = BitConverter.ToSingle(data, o);
                 if (fInvert)
                     args.Value = -args.Value;
 
                 // sometimes we get garbage data, not sure why :(
                 if (args.Value < InputChannels[0].LowerLimit || args.Value > InputChannels[0].UpperLimit)
                 {
-                    Console.WriteLine("Biosensor: {5}: 0x{0:x2}{1:x2}{2:x2}{3:x2} = {4}", data[data.Length - n], data[data.Length - n + 1], data[data.Length - n + 2], data[data.Length - n + 3], args.Value, args.Time);
+                    Console.WriteLine("Biosensor: {5}: 0x{0:x2}{1:x2}{2:x2}{3:x2} = {4}", data[o], data[o + 1], data[o + 2], data[o + 3], args.Value, args.Time);
                 }
 
                 base.OnDataReceived(args);

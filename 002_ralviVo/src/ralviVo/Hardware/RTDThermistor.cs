@@ -298,10 +298,11 @@ namespace ralviVo.Hardware
                 dataArgs.Time = TimeSpan.FromSeconds(fLines / fRate);
                 fLines++;
                 // BitConverter uses the machine's byte order, which is little-endian on Windows.
-                dataArgs.Value = BitConverter.ToSingle(data, data.Length - i);
+                int o = data.Length - i;
+                dataArgs.Value = BitConverter.ToSingle(data, o);
                 if ((dataArgs.Value < InputChannels[0].LowerLimit)
                 || (dataArgs.Value > InputChannels[0].UpperLimit))
-                    Console.WriteLine("RTDThermistor: {5}: 0x{0:x2}{1:x2}{2:x2}{3:x2} = {4}", data[data.Length - i], data[data.Length - i + 1], data[data.Length - i + 2], data[data.Length - i + 3], dataArgs.Value, dataArgs.Time);
+                    Console.WriteLine("RTDThermistor: {5}: 0x{0:x2}{1:x2}{2:x2}{3:x2} = {4}", data[o], data[o + 1], data[o + 2], data[o + 3], dataArgs.Value, dataArgs.Time);
                 OnDataReceived(dataArgs);
             }
         }
