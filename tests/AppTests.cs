@@ -170,6 +170,20 @@ namespace US2B.Tests
                 ((Button)control("ButtonApply1")).PerformClick();
                 Assert.Equal("set k 1.5", port.Sent.Last());
 
+                // a comma culture's decimal separator goes out as a point
+                var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                try
+                {
+                    ((TextBox)control("textBox2")).Text = "0,7";
+                    ((Button)control("ButtonApply1")).PerformClick();
+                }
+                finally
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                }
+                Assert.Equal("calc k 0.7", port.Sent.Last());
+
                 // a calibration solution instead of the constant keeps Apply on; raw turns it off
                 ((TextBox)control("textBox2")).Text = "5";
                 Assert.True(control("ButtonApply1").Enabled);

@@ -170,7 +170,7 @@ namespace US2BApplication
 
         private void button1_Click(object sender, EventArgs e)
         {
-            mDevice.Port.SendString(string.Format("set k {0}", textBox1.Text));
+            mDevice.Port.SendString(string.Format("set k {0}", textBox1.Text.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, ".")));
         }
 
         private void textBox2_TextChanged(object sender, EventArgs e)
@@ -184,18 +184,18 @@ namespace US2BApplication
 
         /// <summary>
         /// Wired to ButtonApply1. A typed cell constant is sent as "set k", otherwise the
-        /// calibration-solution value as "calc k". The text goes out as typed, e.g. 1.2 in textBox1
-        /// sends "set k 1.2".
+        /// calibration-solution value as "calc k". The text goes out with a point for the culture's
+        /// decimal separator, e.g. 1,2 typed in textBox1 on a comma culture sends "set k 1.2".
         /// </summary>
         private void button2_Click(object sender, EventArgs e)
         {
             if (!string.IsNullOrEmpty(textBox1.Text))
             {
-                mDevice.Port.SendString(string.Format("set k {0}", textBox1.Text));
+                mDevice.Port.SendString(string.Format("set k {0}", textBox1.Text.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, ".")));
             }
             else
             {
-                mDevice.Port.SendString(string.Format("calc k {0}", textBox2.Text));
+                mDevice.Port.SendString(string.Format("calc k {0}", textBox2.Text.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, ".")));
             }
         }
 
@@ -210,7 +210,7 @@ namespace US2BApplication
 
         private void button3_Click(object sender, EventArgs e)
         {
-            mDevice.Port.SendString(string.Format("set tds {0}", textBox3.Text));
+            mDevice.Port.SendString(string.Format("set tds {0}", textBox3.Text.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, ".")));
         }
 
         private void textBox4_TextChanged(object sender, EventArgs e)
@@ -230,11 +230,11 @@ namespace US2BApplication
         {
             if (!string.IsNullOrEmpty(textBox3.Text))
             {
-                mDevice.Port.SendString(string.Format("set tds {0}", textBox3.Text));
+                mDevice.Port.SendString(string.Format("set tds {0}", textBox3.Text.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, ".")));
             }
             else
             {
-                mDevice.Port.SendString(string.Format("calc tds {0}", textBox4.Text));
+                mDevice.Port.SendString(string.Format("calc tds {0}", textBox4.Text.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, ".")));
             }
         }
 

@@ -794,7 +794,7 @@ namespace US2BApplication
                 if (isCalc)
                 {
                     float val = 0.0f;
-                    if(float.TryParse(value, out val))
+                    if(float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out val))
                     {
                         returnStr = Epu452Manager.SerialInterface.Conductivity_Calc_TDS(action, Channel, val);
                     }
@@ -810,7 +810,7 @@ namespace US2BApplication
                 if (isCalc)
                 {
                     float val = 0.0f;
-                    if(float.TryParse(value, out val))
+                    if(float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out val))
                     {
                         returnStr = Epu452Manager.SerialInterface.Conductivity_Calc_K(action, Channel, val);
                     }
