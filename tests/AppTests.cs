@@ -96,6 +96,7 @@ namespace US2B.Tests
                 display.StartDisplay(2, SystemIcons.Application, null);
                 var packet = new Update_packet(TimeSpan.Zero, true, false);
                 packet.AddChannel(1, "pH", 7.125, "pH");
+                packet.AddChannel(0, "mV", double.NaN, "mV");
                 display.UpdateValues(packet);
 
                 Assert.True(display.Showing());
@@ -107,6 +108,7 @@ namespace US2B.Tests
                 Assert.Equal(7.125, field("Value"));
                 Assert.Equal("pH", field("Units"));
                 Assert.Equal(3, field("DP"));
+                Assert.Equal(2, chans[0].GetType().GetField("DP").GetValue(chans[0]));
                 display.Close();
             }
         }

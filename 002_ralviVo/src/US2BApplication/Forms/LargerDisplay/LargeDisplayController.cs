@@ -86,9 +86,9 @@ namespace US2BApplication.Forms.LargerDisplay
                     {
                         // The decimal cast can throw for NaN or for magnitudes beyond about
                         // 7.9e28; the catch falls back to 2 places.
-                        decimal d = (decimal)uchan.mValue;
                         try
                         {
+                            decimal d = (decimal)uchan.mValue;
                             // The third byte of the decimal flags word is its scale. For example,
                             // 1.25 has scale 2, so it is shown with 2 decimal places.
                             int aa = decimal.GetBits(d)[3];
