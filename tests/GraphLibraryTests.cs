@@ -77,6 +77,14 @@ namespace US2B.Tests
             var bar = new RTBarIndicator(new CartesianCoordinates(0, 0, 1, 100), pv, 0.5, 0,
                 new ChartAttribute(Color.Green, 1, DashStyle.Solid, Color.Green), 1, RTPlot.VBAR);
             Assert.Equal(50, ((RTBarIndicator)bar.Clone()).GetCurrentProcessValue());
+
+            // a string panel meter's clone keeps its string type and width string
+            var units = new RTStringPanelMeter(new CartesianCoordinates(0, 0, 1, 100), pv,
+                new ChartAttribute(Color.Green, 1, DashStyle.Solid, Color.Green), RTStringPanelMeter.UNITS);
+            units.FrameWidthString = "00000";
+            var copy = (RTStringPanelMeter)units.Clone();
+            Assert.Equal(RTStringPanelMeter.UNITS, copy.StringType);
+            Assert.Equal("00000", copy.FrameWidthString);
         }
 
         [Fact]

@@ -74,11 +74,12 @@ namespace com.ixnerel.rtgraphnet
                 base.Copy(source);
                 stringType = source.stringType;
                 stringTemplate = (StringLabel)source.stringTemplate.Clone();
+                frameWidthString = source.frameWidthString;
             }
         }
         /// <summary>
-        /// The clone is built with the default constructor. Its string type and template come from
-        /// that constructor unless the base Copy sets them.
+        /// The clone is built with the default constructor, and Copy then gives it this meter's
+        /// string type, template and width string.
         /// </summary>
         public override System.Object Clone()
         {
