@@ -144,6 +144,22 @@ namespace US2B.Tests
         }
 
         [Fact]
+        public void DialAndClockFacesMatchTheirDialOnAControlTwiceAsWideAsHigh()
+        {
+            using (var clock = new RTAutoClockIndicator())
+            using (var dial = new RTAutoDialIndicator())
+            {
+                foreach (RTAutoIndicator indicator in new RTAutoIndicator[] { clock, dial })
+                {
+                    indicator.SetBounds(0, 0, 400, 200);
+                    indicator.BuildChart();
+                }
+                Assert.Equal(2 * ((RTMeterCoordinates)clock.MeterFrame).ArcRadius, clock.DialInterior.ShapeRect.GetWidth(), 9);
+                Assert.Equal(2 * ((RTMeterCoordinates)dial.MeterFrame).ArcRadius, dial.DialInterior.ShapeRect.GetWidth(), 9);
+            }
+        }
+
+        [Fact]
         public void FormControlPanelMeterWritesItsTrackBarsValueIntoItsProcessVariable()
         {
             var setpoint = new RTProcessVar("SP", new ChartAttribute(Color.Black, 1, DashStyle.Solid));

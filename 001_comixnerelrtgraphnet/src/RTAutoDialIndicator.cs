@@ -179,7 +179,7 @@ namespace com.ixnerel.rtgraphnet
 			tagPanelMeter.ChartObjScale = meterFrame;
 			unitsPanelMeter.ChartObjScale = meterFrame;
 
-			this.dialInterior.ShapeRect.SetFrame(-arcRadius, -arcRadius, arcRadius * 2, arcRadius * 2);
+			this.dialInterior.ShapeRect.SetFrame(-arcRadius * maxRatio, -arcRadius * maxRatio, arcRadius * maxRatio * 2, arcRadius * maxRatio * 2);
 
 			return;
 		}

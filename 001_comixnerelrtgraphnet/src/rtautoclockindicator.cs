@@ -182,10 +182,9 @@ namespace com.ixnerel.rtgraphnet
 			tagPanelMeter.ChartObjScale = meterFrame;
 			unitsPanelMeter.ChartObjScale = meterFrame;
 
-			// The interior shape keeps the unscaled radius. The needle lengths, by contrast,
-			// follow the scaled one.
-			clockInterior.ShapeRect.SetFrame(-arcRadius, -arcRadius,
-											arcRadius * 2.0, arcRadius * 2.0);
+			// The interior shape follows the scaled radius, as the dial and the needle lengths do.
+			clockInterior.ShapeRect.SetFrame(-arcRadius * scalefactor, -arcRadius * scalefactor,
+											arcRadius * scalefactor * 2.0, arcRadius * scalefactor * 2.0);
 		}
 
 		/// <summary>
