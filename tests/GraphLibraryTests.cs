@@ -126,6 +126,21 @@ namespace US2B.Tests
         }
 
         [Fact]
+        public void MeterAxisWithItsOwnTickSpacingTicksAScaleThatStartsAboveZero()
+        {
+            var frame = new RTMeterCoordinates(225, 270, 20, 100, false, 0, 0, 0.8);
+            var pv = new RTProcessVar("T1", new ChartAttribute(Color.Green, 1, DashStyle.Solid, Color.Green));
+            var axis = new RTMeterAxis(frame, new RTMeterNeedleIndicator(frame, pv), 10, 5);
+            using (var bitmap = new Bitmap(200, 200))
+            using (var g = Graphics.FromImage(bitmap))
+                axis.Draw(g);
+            // 20 to 100 in tens; counted from the origin 0, five to a major, 50 and 100 are major
+            var ticks = axis.AxisTicksArrayList.Cast<TickMark>().ToList();
+            Assert.Equal(9, ticks.Count);
+            Assert.Equal(2, ticks.Count(t => t.GetTickType() == ChartSupport.MAJORTICK));
+        }
+
+        [Fact]
         public void AutoIndicatorsProcessVariablesTakeTheValuesTheirUpdateCallsAreGiven()
         {
             using (var meter = new RTAutoMeterIndicator())

@@ -370,10 +370,13 @@ namespace com.ixnerel.rtgraphnet
             i = 0;
 
             // The first pass walks upward from the origin. Index 0 falls on the origin, so the
-            // origin tick is always major.
-            while ((currentscalevalue >= frame.StartArcScale) && (currentscalevalue <= frame.endArcScale))
+            // origin tick is always major. An origin below the scale start, such as the 0 the
+            // spacing constructors set on a scale of 20 to 100, is walked up to the scale, with
+            // ticks made only inside it.
+            while (currentscalevalue <= frame.endArcScale)
             {
-                MakeTickMark(theta, currentscalevalue, radius, radiusmajor, radiusminor, aspectratio, i);
+                if (currentscalevalue >= frame.StartArcScale)
+                    MakeTickMark(theta, currentscalevalue, radius, radiusmajor, radiusminor, aspectratio, i);
                 currentscalevalue += AxisTickSpace;
                 theta += anglespacing;
                 i++;
@@ -387,9 +390,10 @@ namespace com.ixnerel.rtgraphnet
             theta = frame.StartArcAngle - ((currentscalevalue - frame.StartArcScale) / (valuerange)) * (arcextent);
 
             i = 1;
-            while ((currentscalevalue >= frame.StartArcScale) && (currentscalevalue <= frame.endArcScale))
+            while (currentscalevalue >= frame.StartArcScale)
             {
-                MakeTickMark(theta, currentscalevalue, radius, radiusmajor, radiusminor, aspectratio, i);
+                if (currentscalevalue <= frame.endArcScale)
+                    MakeTickMark(theta, currentscalevalue, radius, radiusmajor, radiusminor, aspectratio, i);
                 currentscalevalue -= AxisTickSpace;
                 theta -= anglespacing;
                 i++;
