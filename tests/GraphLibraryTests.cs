@@ -141,6 +141,32 @@ namespace US2B.Tests
         }
 
         [Fact]
+        public void SymbolMeterLightsTheSymbolsUpToItsValueWhicheverWayItsScaleRuns()
+        {
+            var pv = new RTProcessVar("T1", new ChartAttribute(Color.Green, 1, DashStyle.Solid, Color.Green));
+            pv.SetCurrentValue(63);
+            // clockwise through a negative extent, then counterclockwise in the positive direction
+            foreach (var frame in new[] { new RTMeterCoordinates(-35, -250, 0, 100, false, 0, 0, 0.8),
+                                          new RTMeterCoordinates(215, 250, 0, 100, true, 0, 0, 0.8) })
+            {
+                var symbols = new RTMeterSymbolIndicator(frame, pv, 11, 20, new ChartAttribute(Color.Red, 1, DashStyle.Solid, Color.Red));
+                symbols.IndicatorBackgroundEnable = false;   // only the lit symbols are drawn
+                using (var bitmap = new Bitmap(300, 300))
+                using (var g = Graphics.FromImage(bitmap))
+                {
+                    symbols.Draw(g);
+                    System.Func<double, bool> lit = value =>
+                    {
+                        var p = new Point2D(0.8 * symbols.SymbolPosPercent, ChartSupport.ToRadians(frame.ValueToDegrees(value)));
+                        frame.ConvertCoord(p, 0, p, 2);
+                        return bitmap.GetPixel((int)p.GetX(), (int)p.GetY()).ToArgb() == Color.Red.ToArgb();
+                    };
+                    Assert.Equal(new[] { true, true, true, false }, new[] { 0.0, 30, 60, 80 }.Select(lit));
+                }
+            }
+        }
+
+        [Fact]
         public void AutoIndicatorsProcessVariablesTakeTheValuesTheirUpdateCallsAreGiven()
         {
             using (var meter = new RTAutoMeterIndicator())

@@ -143,8 +143,9 @@ namespace com.ixnerel.rtgraphnet
 
 			radialval = scale.ArcRadius; // right hand side
 			// The filled-segment count runs from the arc start to the clamped value's angle in
-			// steps of spacing; segmentValueRoundMode picks truncate, nearest or round-up.
-			numsegments = GetNumSegments(scale.StartArcAngle, currdeg, spacing, this.segmentValueRoundMode);
+			// steps of spacing, which is negative for a negative arc extent; segmentValueRoundMode
+			// picks truncate, nearest or round-up.
+			numsegments = GetNumSegments(scale.StartArcAngle, currdeg, Math.Abs(spacing), this.segmentValueRoundMode);
 
 			// Drawing restarts from the arc start, so currdeg now tracks the symbol being drawn,
 			// not the value.
@@ -206,9 +207,9 @@ namespace com.ixnerel.rtgraphnet
 
 				tsymbol.SetResizeMultiplier(ResizeMultiplier);
 				tsymbol.Draw(g2);
-				// Angles go down from the start angle, so symbols step in the decreasing-degree
-				// direction.
-				currdeg = currdeg - spacing;
+				// Symbols step the way ValueToDegrees runs: spacing is added from the start angle
+				// in the positive direction and subtracted otherwise.
+				currdeg = scale.ArcDirectionPositive ? currdeg + spacing : currdeg - spacing;
 			}
 		}
 
