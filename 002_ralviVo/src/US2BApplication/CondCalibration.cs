@@ -170,7 +170,7 @@ namespace US2BApplication
 
         private void button1_Click(object sender, EventArgs e)
         {
-            mDevice.Port.SendString(string.Format("set k {0}", textBox1.Text.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, ".")));
+            mDevice.Port.SendString(string.Format("set k {0}", WithPoint(textBox1)));
         }
 
         private void textBox2_TextChanged(object sender, EventArgs e)
@@ -191,11 +191,11 @@ namespace US2BApplication
         {
             if (!string.IsNullOrEmpty(textBox1.Text))
             {
-                mDevice.Port.SendString(string.Format("set k {0}", textBox1.Text.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, ".")));
+                mDevice.Port.SendString(string.Format("set k {0}", WithPoint(textBox1)));
             }
             else
             {
-                mDevice.Port.SendString(string.Format("calc k {0}", textBox2.Text.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, ".")));
+                mDevice.Port.SendString(string.Format("calc k {0}", WithPoint(textBox2)));
             }
         }
 
@@ -210,7 +210,7 @@ namespace US2BApplication
 
         private void button3_Click(object sender, EventArgs e)
         {
-            mDevice.Port.SendString(string.Format("set tds {0}", textBox3.Text.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, ".")));
+            mDevice.Port.SendString(string.Format("set tds {0}", WithPoint(textBox3)));
         }
 
         private void textBox4_TextChanged(object sender, EventArgs e)
@@ -230,11 +230,11 @@ namespace US2BApplication
         {
             if (!string.IsNullOrEmpty(textBox3.Text))
             {
-                mDevice.Port.SendString(string.Format("set tds {0}", textBox3.Text.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, ".")));
+                mDevice.Port.SendString(string.Format("set tds {0}", WithPoint(textBox3)));
             }
             else
             {
-                mDevice.Port.SendString(string.Format("calc tds {0}", textBox4.Text.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, ".")));
+                mDevice.Port.SendString(string.Format("calc tds {0}", WithPoint(textBox4)));
             }
         }
 
@@ -283,6 +283,15 @@ namespace US2BApplication
                     e.Cancel = true;
                 }
             }
+        }
+
+        /// <summary>
+        /// The box's text with the culture's decimal separator, the one textControl_KeyPress lets
+        /// through, as the point the device reads.
+        /// </summary>
+        private static string WithPoint(TextBox textBox)
+        {
+            return textBox.Text.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, ".");
         }
 
         /// <summary>
