@@ -44,6 +44,23 @@ namespace US2B.Tests
             return hardware;
         }
 
+        /// <summary>
+        /// Runs action under de-DE, whose decimal separator is a comma, then puts the culture back.
+        /// </summary>
+        internal static void InGerman(Action action)
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                action();
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
         [Fact]
         public void ScanWithNoInstrumentStopsAndAddsNoDevice()
         {
@@ -173,17 +190,11 @@ namespace US2B.Tests
                 Assert.Equal("set k 1.5", port.Sent.Last());
 
                 // a comma culture's decimal separator goes out as a point
-                var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
-                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-                try
+                InGerman(() =>
                 {
                     ((TextBox)control("textBox2")).Text = "0,7";
                     ((Button)control("ButtonApply1")).PerformClick();
-                }
-                finally
-                {
-                    System.Threading.Thread.CurrentThread.CurrentCulture = culture;
-                }
+                });
                 Assert.Equal("calc k 0.7", port.Sent.Last());
 
                 // a calibration solution instead of the constant keeps Apply on; raw turns it off
@@ -209,16 +220,7 @@ namespace US2B.Tests
             device.ProcessData("epu357 k set to 2\r\n");
             Assert.Equal(40, chan.UpperLimit);
 
-            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-            try
-            {
-                device.SetGain(chan, 0.2);
-            }
-            finally
-            {
-                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
-            }
+            InGerman(() => device.SetGain(chan, 0.2));
             Assert.Equal("set range 0.2 auto", port.Sent.Last());
         }
 

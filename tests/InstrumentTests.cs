@@ -257,18 +257,12 @@ namespace US2B.Tests
                 Assert.False(dialog.ValidateChildren());
                 k.Text = "";
                 // typed on a comma culture, the solution reaches the unit as 12.88 (k near 2, not 200)
-                var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
-                System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-                try
+                AppTests.InGerman(() =>
                 {
                     ((TextBox)control("textBox2")).Text = "12,88";
                     Assert.True(dialog.ValidateChildren());
                     ((Button)control("ButtonApply1")).PerformClick();
-                }
-                finally
-                {
-                    System.Threading.Thread.CurrentThread.CurrentCulture = culture;
-                }
+                });
                 Assert.InRange(cond.kValue, 1, 5);
                 Assert.Equal("mS/cm", cond.InputChannels[0].UnitName);
 
